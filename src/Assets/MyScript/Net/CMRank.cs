@@ -1,0 +1,5 @@
+public class CMRankInfo
+{
+	public string m_Name;
+	public int m_Score;
+}
