@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Prime31;
 using gEnum;
 
 public class CMGameData : MonoBehaviour 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Prime31;
 using gEnum;
 
 public class CMGameNetwork : MonoBehaviour

@@ -1,5 +1,4 @@
 using UnityEngine;
-using gGlobal;
 
 public class CMUi4ResultQuest : CMUi4ResultBase
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using gGlobal;
 
 public class CMUi4ResultRank : CMUi4ResultBase
 {

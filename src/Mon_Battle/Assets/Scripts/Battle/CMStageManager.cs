@@ -437,7 +437,7 @@ public class CMStageManager : MonoBehaviour
 		}
 		this.m_CurrentGroupInfoList = new List<CMMapGroupInfo>();
 		int gameMode = (int)CMApp.inst.GetCurrentGameMode();
-		BRIVABEX.SortedList childsSortList = NgObject.GetChildsSortList(this.m_GroupLists[gameMode], false, true);
+		System.Collections.SortedList childsSortList = NgObject.GetChildsSortList(this.m_GroupLists[gameMode], false, true);
 		for (int i = 1; i <= childsSortList.Count; i++)
 		{
 			Transform transform = (Transform)childsSortList.GetByIndex(i - 1);

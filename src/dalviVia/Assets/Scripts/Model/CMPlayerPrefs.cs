@@ -1,8 +1,6 @@
 using System;
 using SQLite4Unity3d;
 using SimpleJson;
-using BRIVABEX.DataPool;
-using BRIVABEX.Util;
 
 namespace BRIVABEX.Model {
     // 玩家偏好配置

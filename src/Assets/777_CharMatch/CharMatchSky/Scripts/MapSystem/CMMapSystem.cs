@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using CM.Generic;
 
 public class CMMapSystem : MonoBehaviour
 {
@@ -54,7 +53,7 @@ protected   CMCharSkyPlayerObject m_ControlCharObj;
 
                       protected   CMObject[] m_RetFindObjs = new CMObject[50];
                       protected   CMCharObject[] m_CreateChars = new CMCharObject[10]; //MAX COUNT
-                      protected   BRIVABEX.Generic.SortedList<float, CMObject> m_RetSortObjs = new BRIVABEX.Generic.SortedList<float, CMObject>();
+                      protected   System.Collections.Generic.SortedList<float, CMObject> m_RetSortObjs = new System.Collections.Generic.SortedList<float, CMObject>();
 
 public static CMMapSystem inst;
 
@@ -1070,7 +1069,7 @@ public static CMMapSystem inst;
         return m_RetFindObjs[UnityEngine.Random.Range(0, nSearchCount)];
     }
 
-    public BRIVABEX.Generic.SortedList<float, CMObject> FindDistanceObjectsWithSort(gEnum.OBJECT_TYPE tarObjType, bool bCheckUnsuffer, Vector3 srcWorldPos, float fMinXDist)
+    public System.Collections.Generic.SortedList<float, CMObject> FindDistanceObjectsWithSort(gEnum.OBJECT_TYPE tarObjType, bool bCheckUnsuffer, Vector3 srcWorldPos, float fMinXDist)
     {
         List<CMObject> tarObjList = GetLiveObjectList(tarObjType);
         m_RetSortObjs.Clear();

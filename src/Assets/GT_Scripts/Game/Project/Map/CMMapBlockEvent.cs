@@ -1,7 +1,5 @@
 using UnityEngine;
 using BRIVABEX;
-using gT;
-using TinyJSON;
 
 
 public class CMMapBlockEvent : CMMapEvent

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using BRIVABEX;
-using gT;
-using TinyJSON;
 using System.Collections.Generic;
 
 
@@ -73,7 +71,7 @@ public class CMMapGroupInfo : CMMapBaseInfo
 
 	void LoadStageList( bool bCreateBaseAttach )
 	{
-		BRIVABEX.SortedList stageInfoTrans = NgObject.GetChildsSortList( transform, false, false );
+		System.Collections.SortedList stageInfoTrans = NgObject.GetChildsSortList( transform, false, false );
 
 		m_StageInfoMap = new Dictionary<int, CMMapStageInfo>();
 		m_nRoEnemyCount = 0;

@@ -1,10 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Security.Policy;
-using Ralvidor;
 using SimpleJson;
 using UnityEngine;
-using map;
 
 public class CMGameSystem : MonoBehaviour 
 {   

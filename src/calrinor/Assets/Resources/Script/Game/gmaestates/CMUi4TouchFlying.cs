@@ -6,7 +6,6 @@ using SimpleJson;
 
 using BRIVABEX;
 
-using TelbeBex.Utils;
 
 public class CMUi4TouchFlying : MonoBehaviour 
 {

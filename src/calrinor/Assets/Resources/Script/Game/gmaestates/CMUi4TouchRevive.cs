@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using TelbeBex.Utils;
 
 public class CMUi4TouchRevive : MonoBehaviour 
 {
