@@ -138,6 +138,13 @@ public static class NgObject
 		local.localPosition = pos; local.localScale = scale;
 		return go;
 	}
+	public static GameObject CreateGameObject(Object parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent is GameObject ? ((GameObject)parent).transform : ((Component)parent).transform;
+		go.transform.localPosition = Vector3.zero;
+		return go;
+	}
 	public static GameObject CreateGameObject(Transform parent, GameObject prefab, Vector3 worldPos, Quaternion rotation)
 	{
 		GameObject go = CreateGameObject(parent, prefab);
@@ -250,4 +257,11 @@ public static class NgMath
 			default: return linear;
 		}
 	}
+}
+
+public class NcParticleEmit : NcEffectBehaviour
+{
+	public GameObject m_ParticlePrefab;
+	public int m_nEmitCount;
+	public void EmitSharedParticle() { m_nEmitCount++; }
 }

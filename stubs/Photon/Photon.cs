@@ -201,11 +201,11 @@ public class PhotonView : UnityEngine.MonoBehaviour
 	public int viewID = 1;
 	public PhotonPlayer owner = PhotonNetwork.player;
 
-	/// <summary>Calls the [RPC] method by name on the same view of every client (All) or of the others, with the sender's info.</summary>
+	/// <summary>Calls the [RPC] method by name on the same view of every client (All) or of the others, with the sender (this view's owner); the receiving client's player is PhotonNetwork.player meanwhile.</summary>
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters)
 	{
 		PhotonView[] views = UnityEngine.Object.FindObjectsOfType(typeof(PhotonView)).Cast<PhotonView>().Where(v => v.viewID == viewID).ToArray();
-		PhotonPlayer me = PhotonNetwork.player;
+		PhotonPlayer me = PhotonNetwork.player, sender = owner;
 		foreach (PhotonView v in views)
 		{
 			if (target == PhotonTargets.Others && v == this) continue;
@@ -221,7 +221,7 @@ public class PhotonView : UnityEngine.MonoBehaviour
 					if (m == null) continue;
 					List<object> args = new List<object>(parameters);
 					ParameterInfo[] ps = m.GetParameters();
-					if (ps.Length == args.Count + 1 && ps[ps.Length - 1].ParameterType == typeof(PhotonMessageInfo)) args.Add(new PhotonMessageInfo(me, this));
+					if (ps.Length == args.Count + 1 && ps[ps.Length - 1].ParameterType == typeof(PhotonMessageInfo)) args.Add(new PhotonMessageInfo(sender, this));
 					m.Invoke(b, args.ToArray());
 				}
 			}

@@ -286,8 +286,18 @@ namespace UnityEngine
 		/// <summary>For a test only: the next doPay is answered paid with this order id.</summary>
 		public static void AnswerNextPayPaid(string orderId) { s_PaidOrderId = orderId; }
 
+		/// <summary>The toasts the device has shown.</summary>
+		public static readonly List<string> toasts = new List<string>();
+
+		/// <summary>The device's answers: it has no carrier (getCostOrg is 0).</summary>
+		public T Call<T>(string methodName, params object[] args)
+		{
+			return default(T);
+		}
+
 		public void Call(string methodName, params object[] args)
 		{
+			if (methodName == "toastMessage") toasts.Add((string)args[0]);
 			if (methodName != "doPay") return;
 			string[] a = args.Length == 1 && args[0] is string[] ? (string[])args[0] : args.Select(x => x.ToString()).ToArray();
 			int result = s_PaidOrderId != null ? PAY_PAID : PAY_UNPAID;

@@ -178,7 +178,7 @@ public class CMGameLevel : MonoBehaviour
         }
     }
 
-    public void AddPlayerQuestScore(gEnum.QUEST_MODE questMode, float fAddQuestScore, CMObject targetObj)
+    public void AddPlayerQuestScore(gEnum.QUEST_MODE questMode, float fAddQuestScore, CMObject targetObj = null)
     {
         if (CMApp.inst.GetCurrentGameMode() != gEnum.GAME_MODE.SINGLE_QUEST)
             return;

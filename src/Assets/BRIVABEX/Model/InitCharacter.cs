@@ -7,12 +7,12 @@ namespace BRIVABEX.Model {
             
         }
         
-        public int CharCode { get; private set; }
-        public int LevelAttack { get; private set; }
-        public int LevelSkill { get; private set; }
-        public int LevelHp { get; private set; }
-        public int LevelMp { get; private set; }
-        public int AcqType { get; private set; }
+        public int CharCode { get; set; }
+        public int LevelAttack { get; set; }
+        public int LevelSkill { get; set; }
+        public int LevelHp { get; set; }
+        public int LevelMp { get; set; }
+        public int AcqType { get; set; }
         
         public static InitCharacter FindOneByCharCode(int charCode) {
             return FindOneBySQL("CharCode = ?", charCode);

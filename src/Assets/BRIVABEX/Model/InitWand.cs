@@ -7,9 +7,9 @@ namespace BRIVABEX.Model {
             
         }
         
-        public int WandCode { get; private set; }
-        public int WandLevel { get; private set; }
-        public int AcqType { get; private set; }
+        public int WandCode { get; set; }
+        public int WandLevel { get; set; }
+        public int AcqType { get; set; }
         
         public static InitWand FindOneByWandCode(int wandCode) {
             return FindOneBySQL("WandCode = ?", wandCode);

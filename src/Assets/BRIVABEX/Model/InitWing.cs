@@ -8,12 +8,12 @@ namespace BRIVABEX.Model {
             
         }
         
-        public int WingCode { get; private set; }
-        public int WingType { get; private set; }
-        public int WingClass { get; private set; }
-        public int WingLevel { get; private set; }
-        public int AcqType { get; private set; }
-        public DateTime CreateDate { get; private set; }
+        public int WingCode { get; set; }
+        public int WingType { get; set; }
+        public int WingClass { get; set; }
+        public int WingLevel { get; set; }
+        public int AcqType { get; set; }
+        public DateTime CreateDate { get; set; }
         
         public static InitWing FindOneByWingCode(int wingCode) {
             return FindOneBySQL("WingCode = ?", wingCode);

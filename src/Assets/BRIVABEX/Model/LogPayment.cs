@@ -19,13 +19,13 @@ namespace BRIVABEX.Model {
 			this.CostMode = costMode;
 		}
 		
-        public int BuyId { get; private set; }
-		public int BuyCode { get; private set; }
-        public int CostRmb { get; private set; }
-        public string CostKey { get; private set; }
-        public int CostOrg { get; private set; }
-        public int CostMode { get; private set; }
-		public DateTime LogDate { get; private set; }
+        public int BuyId { get; set; }
+		public int BuyCode { get; set; }
+        public int CostRmb { get; set; }
+        public string CostKey { get; set; }
+        public int CostOrg { get; set; }
+        public int CostMode { get; set; }
+		public DateTime LogDate { get; set; }
 
         public static void Log(int userId, int buyId, int buyCode, int costRmb, string costKey, int costOrg, int costMode) {
 			LogPayment obj = new LogPayment(userId, buyId, buyCode, costRmb, costKey, costOrg, costMode);

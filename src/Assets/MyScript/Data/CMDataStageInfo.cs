@@ -5,6 +5,8 @@ using UnityEngine;
 [System.Serializable]
 public class CMDataStageInfo
 {
+    public enum BACKGROUND_TYPE { NORMAL }                      // 배경 종류 (NORMAL 다음부터 스프라이트 인덱스)
+
     public string m_nStageName = null;						// 이름.
 
     public int m_nStageNum = 0;								// 번호.

@@ -79,7 +79,7 @@ public class CMNetServerConnect : NcNetServerConnect
 		// lobby server disconnect
 		if (m_bAutoDisconnectLobby)
 		{
-			Invoke("DisconnectLobbyRoom", 3.0f);
+			m_LobbyServerConnect.Invoke("DisconnectLobbyRoom", 3.0f);
 		}
 
 		// network event	

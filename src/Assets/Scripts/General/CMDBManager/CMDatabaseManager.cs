@@ -174,6 +174,7 @@ public partial class CMDatabaseManager : MonoBehaviour
 
 	private void DealChannelReviewAfterInit()
 	{
+		ChannelReview.SetLastVersion(ChannelReviewVersion);
 	}
 
     private void RemoveClientFiles ()

@@ -359,6 +359,8 @@ public class CMPlayerData : MonoBehaviour
 
                 m_MyPlayerEpisodeInfos.OnLoadProfile();
                 m_MyPlayerQuestInfos.OnLoadProfile();
+                m_MyPlayerStageInfos.OnLoadProfile();
+                m_MyPlayerMatchInfos.OnLoadProfile();
                 m_MyPlayerMissionInfos.OnLoadProfile();
                 m_MyPlayerWandInfos.OnLoadProfile();
                 m_MyPlayerWingsInfos.OnLoadProfile();
@@ -500,6 +502,8 @@ public class CMPlayerData : MonoBehaviour
         
         m_MyPlayerEpisodeInfos.OnSaveProfile();
         m_MyPlayerQuestInfos.OnSaveProfile();
+        m_MyPlayerStageInfos.OnSaveProfile();
+        m_MyPlayerMatchInfos.OnSaveProfile();
         m_MyPlayerMissionInfos.OnSaveProfile();
         m_MyPlayerWandInfos.OnSaveProfile();
         m_MyPlayerWingsInfos.OnSaveProfile();
@@ -677,7 +681,7 @@ public class CMPlayerData : MonoBehaviour
         lastTouchFlyingObject = new CMLastTouchFlyingObject();
 
         lastTouchFlyingObject.player = player;
-        if (player.PlayerType != default(CMCharObject.eType))
+        if (player.PlayerType != CMUi4TouchFlying.TouchFlyingPlayerType.Self)
         {
             // char
             lastTouchFlyingObject.lastCharNodes = new List<CMDataPlayerCharNode>();
@@ -729,7 +733,7 @@ public class CMPlayerData : MonoBehaviour
     {
         if (lastTouchFlyingObject != null)
         {
-            if (lastTouchFlyingObject.player.PlayerType != default(CMCharObject.eType))
+            if (lastTouchFlyingObject.player.PlayerType != CMUi4TouchFlying.TouchFlyingPlayerType.Self)
             {
                 // char
                 List<CMDataPlayerCharNode> cahrNode = m_MyPlayerCharInfos.GetPlayerCharList();

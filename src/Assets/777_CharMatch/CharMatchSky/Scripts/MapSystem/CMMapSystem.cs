@@ -569,7 +569,7 @@ public static CMMapSystem inst;
         return blockCom;
     }
 
-    public CMMapBlockObject CreateMapBlockObject(Vector3 startPos, gEnum.MAPBLOCK_CODE blockCode, int nMapBlockIndex, NcCurveAnimation curveAnimation)
+    public CMMapBlockObject CreateMapBlockObject(Vector3 startPos, gEnum.MAPBLOCK_CODE blockCode, int nMapBlockIndex = 0, NcCurveAnimation curveAnimation = null)
     {
         CMMapObject mapObj = GetPoolMapBlockObject(blockCode);
         CMMapBlockObject blockObj = mapObj as CMMapBlockObject;
@@ -582,7 +582,7 @@ public static CMMapSystem inst;
         return blockObj;
     }
 
-    public CMMapBlockObject CreateMapBlockObject(CMMapEvent mapEvent, gEnum.MAPBLOCK_CODE blockCode, int nMapBlockIndex)
+    public CMMapBlockObject CreateMapBlockObject(CMMapEvent mapEvent, gEnum.MAPBLOCK_CODE blockCode, int nMapBlockIndex = 0)
     {
         CMMapObject mapObj = GetPoolMapBlockObject(blockCode);
         CMMapBlockObject blockObj = mapObj as CMMapBlockObject;
@@ -634,7 +634,7 @@ public static CMMapSystem inst;
         return mapItemCharCom;
     }
 
-    public void CreateMapItemCharObject(Vector3 startPos, gEnum.DROPITEM_CODE itemCode, NcCurveAnimation curveAnimation)
+    public void CreateMapItemCharObject(Vector3 startPos, gEnum.DROPITEM_CODE itemCode = gEnum.DROPITEM_CODE.NONE, NcCurveAnimation curveAnimation = null)
     {
         if (CMApp.inst.GetCurrentGameModeInfo().m_Drop_Item == false) { return; }
         CMMapItemObject itemObj = GetPoolMapItemObject(gEnum.MAPITEM_CODE.CHARITEM);
@@ -658,7 +658,7 @@ public static CMMapSystem inst;
         return mapItemMoneyCom;
     }
 
-    public CMMapItemMoneyObject CreateMapItemMoneyObject(Vector3 startPos, bool bDropDirect, int nMoney, NcCurveAnimation curveAnimation)
+    public CMMapItemMoneyObject CreateMapItemMoneyObject(Vector3 startPos, bool bDropDirect, int nMoney, NcCurveAnimation curveAnimation = null)
     {
         if (nMoney <= 0) { return null; }
         if (CMApp.inst.GetCurrentGameModeInfo().m_Drop_Coin == false) { return null; }
@@ -685,7 +685,7 @@ public static CMMapSystem inst;
         return mapItemPointCom;
     }
 
-    public void CreateMapItemStarPointObject(Vector3 startPos, bool bDropDirect, int nPointLevel, int nPoint, bool bEventDrop, NcCurveAnimation curveAnimation)
+    public void CreateMapItemStarPointObject(Vector3 startPos, bool bDropDirect, int nPointLevel, int nPoint, bool bEventDrop = false, NcCurveAnimation curveAnimation = null)
     {
         if (nPoint <= 0) { return; }
         if (CMApp.inst.GetCurrentGameModeInfo().m_Drop_StarPoint == false && bEventDrop == false) { return; }
@@ -736,7 +736,7 @@ public static CMMapSystem inst;
         return mapItemCom;
     }
 
-    public void CreateMapItemEggObject(Vector3 startPos, gEnum.CHAR_CODE towerCode, int nCharLevel, NcCurveAnimation curveAnimation)
+    public void CreateMapItemEggObject(Vector3 startPos, gEnum.CHAR_CODE towerCode, int nCharLevel, NcCurveAnimation curveAnimation = null)
     {
         if (CMApp.inst.GetCurrentGameModeInfo().m_Drop_Egg == false) { return; }
         CMMapItemObject itemObj = GetPoolMapItemObject(gEnum.MAPITEM_CODE.EGG);

@@ -170,7 +170,7 @@ public class CMGameManager : MonoBehaviour {
 
 	
 	//---------------------------------------------------------------------------------------------------
-	public	void		CreatePointCross( Vector3 tarWorldPos, bool bRed ){
+	public	void		CreatePointCross( Vector3 tarWorldPos, bool bRed = true ){
 		Vector3 headerWorldPos = Camera.main.ScreenToWorldPoint( new Vector3( Screen.width/2, Screen.height/2, 0 ) );
 		
 		GameObject pointCrossObj =

@@ -1024,7 +1024,7 @@ public class CMGameSystem : MonoBehaviour
             if(child.name.Contains("skp_"))
             {
                 var anima = child.GetComponent<NcSpriteAnimation>();
-                if(CMUi4TouchFlying.TouchFlyingPlayerType.Me == player.PlayerType)
+                if(CMUi4TouchFlying.TouchFlyingPlayerType.Self == player.PlayerType)
                 {
                     anima.PlaySoundEnable = true;
                 }
@@ -1551,13 +1551,13 @@ public class CMGameSystem : MonoBehaviour
 
 	private void ShowStageTitle()
 	{
-		uGUI.LayoutTimer layoutTimer = CMUiGameManager.inst.m_StageTitle;
+		CMUi4StageTitle layoutTimer = CMUiGameManager.inst.m_StageTitle;
 		layoutTimer.ShowTitle();
 	}
 
 	private void ShowStagePercent()
 	{
-		uGUI.LayoutTimer layoutTimer = CMUiGameManager.inst.m_StageTitle;
+		CMUi4StageTitle layoutTimer = CMUiGameManager.inst.m_StageTitle;
 		layoutTimer.ShowPercent();
 
 		if (check_item_warp)
@@ -1572,7 +1572,7 @@ public class CMGameSystem : MonoBehaviour
 
 	private void HideStagePercent()
 	{
-		uGUI.LayoutTimer layoutTimer = CMUiGameManager.inst.m_StageTitle;
+		CMUi4StageTitle layoutTimer = CMUiGameManager.inst.m_StageTitle;
 		layoutTimer.Hide();
 	}
 

@@ -1,6 +1,42 @@
 using System;
 using SimpleJson;
 
+public class CHAR_Info {
+	public int CHAR_CODE;
+	public int LEVEL_ATTACK;
+	public int LEVEL_SKILL;
+	public int LEVEL_HP;
+	public int LEVEL_MP;
+
+    public static CHAR_Info Deserialize(JsonObject json)
+    {
+        CHAR_Info info = new CHAR_Info();
+
+        object jsonVal = null;
+        if (json.TryGetValue("CHAR_CODE", out jsonVal))
+        {
+            info.CHAR_CODE = Convert.ToInt32(jsonVal);
+        }
+        if (json.TryGetValue("LEVEL_ATTACK", out jsonVal))
+        {
+            info.LEVEL_ATTACK = Convert.ToInt32(jsonVal);
+        }
+        if (json.TryGetValue("LEVEL_SKILL", out jsonVal))
+        {
+            info.LEVEL_SKILL = Convert.ToInt32(jsonVal);
+        }
+        if (json.TryGetValue("LEVEL_HP", out jsonVal))
+        {
+            info.LEVEL_HP = Convert.ToInt32(jsonVal);
+        }
+        if (json.TryGetValue("LEVEL_MP", out jsonVal))
+        {
+            info.LEVEL_MP = Convert.ToInt32(jsonVal);
+        }
+        return info;
+    }
+}
+
 public class WAND_Info {
 	public int WAND_CODE;
 	public int WAND_LEVEL;

@@ -504,7 +504,7 @@ public class CMUiGameManager : MonoBehaviour
 		{
 		}
 
-		public void SetPauseGame( bool bPause, bool bShowDialog )
+		public void SetPauseGame( bool bPause, bool bShowDialog = false )
 		{
 				bool bPauseOk = !(CMApp.inst.GetCurrentGameMode( ) == gEnum.GAME_MODE.MULIT_MATCH);
 				this.m_PauseButton.SetActive( !bPause );

@@ -25,7 +25,7 @@ public class CMUi4TouchRevive : MonoBehaviour
 
         m_revive_score_info.text = CMGameSystem.inst.GetReliveScoreInfo ();
 
-        if (CMApp.playerData.TelbeBexinTutorial (TUTORIAL_ID.OVER))
+        if (CMApp.playerData.CheckMainTutorial (TUTORIAL_ID.OVER))
         {
             m_revive_dia_count.text = "0";
             m_revive_bonus_info.text = "免费复活";
@@ -76,7 +76,7 @@ public class CMUi4TouchRevive : MonoBehaviour
 
         CMApp.playerData.m_MyPlayerGuideEvent.OnNewAndFirstEvent ("new_first_revive");
 
-        if (pdata.TelbeBexinTutorial (TUTORIAL_ID.OVER))
+        if (pdata.CheckMainTutorial (TUTORIAL_ID.OVER))
         {
             HideResult ();
             CMUiGameManager.inst.ShowSkillButton (true);

@@ -1,0 +1,4 @@
+// the redeem code popup
+public class CMUiPanelPopupRedeem : CMUiPanelBehaviour
+{
+}
