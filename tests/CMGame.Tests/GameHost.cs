@@ -51,5 +51,17 @@ namespace CMGame.Tests
 		}
 
 		public static void Frames(int count) { Host.Frames(count); }
+
+		// a scene object: its fields set before it wakes, as the scene holds them
+		public static T SceneObject<T>(string name, Action<T> setup = null, Transform parent = null) where T : Component
+		{
+			GameObject go = new GameObject(name);
+			go.SetActive(false);
+			if (parent != null) go.transform.parent = parent;
+			T component = go.AddComponent<T>();
+			if (setup != null) setup(component);
+			go.SetActive(true);
+			return component;
+		}
 	}
 }

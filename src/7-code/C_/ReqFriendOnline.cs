@@ -14,7 +14,7 @@ public class ReqFriendOnline : RespBase
 		if (json.TryGetValue("data", out value))
 		{
 			SimpleJson.JsonObject obj = (SimpleJson.JsonObject)value;
-			if (obj.TryGetValue("MY_EPISODE_LIST", out value))
+			if (obj.TryGetValue("ONLINE_PERSON", out value))
 			{
 				SimpleJson.JsonArray jsonArray = (SimpleJson.JsonArray)value;
 				reqFriendOnline.data.ONLINE_PERSON = new PERSON_Simple[jsonArray.Count];

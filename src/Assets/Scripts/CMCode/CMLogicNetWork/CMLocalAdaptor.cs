@@ -153,6 +153,7 @@ namespace BRIVABEX
                 missionObj.Add("TASK_MISSION_ID", mission.TaskMissionId);
                 missionObj.Add("MISSION_SUM", mission.MissionSum);
                 missionObj.Add("MISSION_COND", mission.MissionCond);
+                missionObj.Add("MISSION_CLOSE", mission.MissionClose);
                 MY_MISSION_LIST.Add(missionObj);
             }
             AddData(response, "MY_MISSION_LIST", MY_MISSION_LIST);
@@ -1150,13 +1151,13 @@ namespace BRIVABEX
             UserWand userWand = UserWand.FindOneByUserIdAndWandCode(user.Id.Value, wand_code);
             if (userWand != null)
             {
-                return MakeResponse(341, "had this wand");
+                return MakeResponse(342, "had this wand");
             }
             ConfigShopWand configShopWand = ConfigShopWand.FindOneByWandCode(wand_code);
             if (configShopWand == null)
             {
                 Debug.LogError("no ConfigShopWand for wand code: " + wand_code);
-                return MakeResponse(364);
+                return MakeResponse(365);
             }
             if (user.Diamonds < configShopWand.Cost)
             {
@@ -2258,7 +2259,7 @@ namespace BRIVABEX
                     }
                     if (configUnlockWingSlot.Cost > user.Diamonds)
                     {
-                        return MakeResponse(305);
+                        return MakeResponse(350);
                     }
                     user.AttWing2Lock = 0;
                     user.LastTime = DateTime.Now;
@@ -2287,7 +2288,7 @@ namespace BRIVABEX
                     }
                     if (configUnlockWingSlot.Cost > user.Diamonds)
                     {
-                        return MakeResponse(305);
+                        return MakeResponse(350);
                     }
                     user.AttWing3Lock = 0;
                     user.LastTime = DateTime.Now;
