@@ -135,6 +135,8 @@ namespace UnityEngine
 	}
 
 	public sealed class SerializeField : Attribute { }
+	/// <summary>The project's script execution order: lower orders start first.</summary>
+	public sealed class DefaultExecutionOrder : Attribute { public int order; public DefaultExecutionOrder(int order) { this.order = order; } }
 	public sealed class HideInInspector : Attribute { }
 	public sealed class RPC : Attribute { }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }

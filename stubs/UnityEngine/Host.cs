@@ -30,7 +30,7 @@ namespace UnityEngine
 			DestroyPending();
 			foreach (KeyValuePair<float, Object> d in s_TimedDestroy.ToArray())
 				if (d.Key <= Time.time) { s_TimedDestroy.Remove(d); Destroy(d.Value); }
-			MonoBehaviour[] all = Behaviours().ToArray();
+			MonoBehaviour[] all = Behaviours().OrderBy(b => { DefaultExecutionOrder o = (DefaultExecutionOrder)Attribute.GetCustomAttribute(b.GetType(), typeof(DefaultExecutionOrder)); return o == null ? 0 : o.order; }).ToArray();
 			foreach (MonoBehaviour b in all) if (Runs(b) && !b.m_Started) { b.m_Started = true; Call(b, "Start", null); }
 			foreach (MonoBehaviour b in all) if (Runs(b)) Call(b, "FixedUpdate", null);
 			foreach (MonoBehaviour b in all) if (Runs(b)) Call(b, "Update", null);

@@ -379,6 +379,7 @@ namespace BRIVABEX
                     RewardAttend(user, rewardTask.RewardType1, rewardTask.RewardVal1, ref itemCode, ref itemCount);
                     RewardAttend(user, rewardTask.RewardType2, rewardTask.RewardVal2, ref itemCode, ref itemCount);
                     RewardAttend(user, rewardTask.RewardType3, rewardTask.RewardVal3, ref itemCode, ref itemCount);
+                    userDaily.Save();
                 }
                 else
                 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using BRIVABEX;
 using UnityEngine;
 
+[DefaultExecutionOrder(-100)]
 public class CMStageManager : MonoBehaviour
 {
 	private CMStageManager()

@@ -69,7 +69,7 @@ public class CMMyDataStageModeInfos : CMMyDataModeInfos {
     // Func.
 
     private void SetNextPlayerStageOpen () {
-        if ( CMApp.inst.m_nStartMapStageNum <= CMDataStageManager.inst.GetCurrentStageCount() ) {
+        if ( CMApp.inst.m_nStartMapStageNum < CMDataStageManager.inst.GetCurrentStageCount() ) {
             GetPlayerStageInfo ( CMApp.inst.m_nStartMapGroupNum, CMApp.inst.m_nStartMapStageNum + 1 ).m_StageState = CMMyDataStageNode.STAGE_STATE.OPEN;
         }
     }
