@@ -92,6 +92,7 @@ namespace CMGame.Tests
 					data.m_PlayerWingsList.m_DataInfoList.Add(wings);
 				}
 				data.m_CharItemDropList = data.gameObject.AddComponent<CMDataCharDropItemList>();
+				data.m_CharItemDropList.m_DataInfoList.Add(new CMDataCharDropItemInfo { m_Code = (DROPITEM_CODE)1 });
 				data.m_CharItemShopList = data.gameObject.AddComponent<CMDataCharShopItemList>();
 				foreach (GAME_MODE mode in new[] { GAME_MODE.SINGLE_RANK, GAME_MODE.SINGLE_QUEST, GAME_MODE.SINGLE_STAGE, GAME_MODE.MULIT_MATCH })
 				{
@@ -143,6 +144,13 @@ namespace CMGame.Tests
 		public const CHAR_CODE Monster = (CHAR_CODE)2001;
 		public const CHAR_CODE Boss = (CHAR_CODE)2101;
 
+		// the game scene, run until the first wave has started
+		public static void Playing(GAME_MODE mode)
+		{
+			Game(mode);
+			GameHost.RunUntil(() => CMGameSystem.inst != null && CMGameSystem.inst.m_StageState == CMGameSystem.STAGE_STATE_TYPE.WAVE_START, 600);
+		}
+
 		// the game scene (4_Game) as CMApp.LoadGame leaves it: stage tree, prefabs, screens and CMGameMain; then its first frames
 		public static CMGameMain Game(GAME_MODE mode, int nStageNum = 1, Action<CMStageManager> stageTree = null)
 		{
@@ -169,18 +177,27 @@ namespace CMGame.Tests
 			{
 				for (int i = 0; i < 3; i++) ui.m_PopupTouchFlyingNPC.gameObject.AddComponent<AudioSource>();
 				Wire(ui.m_StageTitle.m_BossNode.AddComponent<CMUiStageTitleNode>(), 1);
+				ui.m_spriteItemSlots = new NcSpriteAnimation[3];
+				for (int i = 0; i < 3; i++) (ui.m_spriteItemSlots[i] = Child(ui.transform, "slot" + i).AddComponent<NcSpriteAnimation>()).gameObject.AddComponent<NcCurveAnimation>();
 			});
 			GameHost.SceneObject<CMCloudManager>("CMCloudManager");
 			GameHost.SceneObject<CMGameManager>("CMGameManager", m =>
 			{
 				m.m_MsgComboPrefab = Prefab<CMMsgCombo>("msgCombo", p => Wire(p, 2));
-				m.m_MsgNumberPrefab = Prefab<CMMsgNumber>("msgNumber", p => Wire(p, 2));
+				m.m_MsgNumberPrefab = Prefab<CMMsgNumber>("msgNumber", p =>
+				{
+					p.m_NumObjs = new NcSpriteTexture[6];
+					for (int i = 0; i < 6; i++) p.m_NumObjs[i] = Child(p.transform, "n" + i).AddComponent<NcSpriteTexture>();
+					p.gameObject.AddComponent<NcCurveAnimation>();
+					Wire(p, 2);
+				});
 				m.m_MsgProgressPrefab = Prefab<CMMsgProgress>("msgProgress", p => Wire(p, 2));
 				Wire(m, 2);
 			});
 			Wired<CMInputManager>("CMInputManager", m =>
 			{
 				foreach (NcJoystick pad in new[] { m.m_ncJoyFire, m.m_ncJoyJump, m.m_ncJoyAppear, m.m_ncJoyMoveWingz, m.m_ncJoyMoveSky }) pad.gameObject.AddComponent<GUITexture>();
+				m.m_ScreenSmoothFollow.m_Target = m.m_ScreenMovePos.gameObject;
 			});
 			return main;
 		}
@@ -224,14 +241,14 @@ namespace CMGame.Tests
 				{
 					Prefab<CMMapItemMoneyObject>("money", i => { i.m_ItemCode = MAPITEM_CODE.MONEY; i.m_nMoney = 1; }),
 					Prefab<CMMapItemPointObject>("point", i => i.m_ItemCode = MAPITEM_CODE.POINT),
-					Prefab<CMMapItemObject>("key", i => i.m_ItemCode = MAPITEM_CODE.KEY),
-					Prefab<CMMapItemEggObject>("egg", i => { i.m_ItemCode = MAPITEM_CODE.EGG; i.m_nCharEggTextureIndexs = new[] { 0, 1, 2, 3 }; }),
+					Prefab<CMMapItemKeyObject>("key", i => i.m_ItemCode = MAPITEM_CODE.KEY),
+					Prefab<CMMapItemEggObject>("egg", i => { i.m_ItemCode = MAPITEM_CODE.EGG; i.m_nCharEggTextureIndexs = new[] { 0, 1, 2, 3 }; i.gameObject.AddComponent<NcAttachPrefab>().m_AttachPrefab = Prefab<NcSpriteAnimation>("eggSprite").gameObject; }),
 					Prefab<CMMapItemCharObject>("charitem", i => i.m_ItemCode = MAPITEM_CODE.CHARITEM),
 					Prefab<CMMapItemKillpObject>("killp", i => i.m_ItemCode = MAPITEM_CODE.KILLP),
 				};
 				foreach (CMObject item in items) { item.m_Collider = item.gameObject.AddComponent<BoxCollider>(); item.m_nMaxPoolCount = 0; Wire(item, 1); }
 				((CMMapItemMoneyObject)items[0]).m_GetParticles = new[] { Child(items[0].transform, "p0"), Child(items[0].transform, "p1"), Child(items[0].transform, "p2") };
-				List<CMObject> blocks = new List<CMObject> { Prefab<CMMapBlockObject>("block", b => { b.m_BlockCode = (MAPBLOCK_CODE)0; b.m_nMaxPoolCount = 0; }) };
+				List<CMObject> blocks = new List<CMObject> { Prefab<CMMapBlockObject>("block", b => { b.m_BlockCode = MAPBLOCK_CODE.NONE; b.m_nMaxPoolCount = 0; b.m_Collider = b.gameObject.AddComponent<SphereCollider>(); b.transform.localScale = Vector3.one * 4; }) };
 				Child(m.m_PrefabList, "CharList").AddComponent<CMListCMObject>().m_Objects = chars.ToArray();
 				Child(m.m_PrefabList, "MapItemList").AddComponent<CMListCMObject>().m_Objects = items.ToArray();
 				Child(m.m_PrefabList, "MapBlockList").AddComponent<CMListCMObject>().m_Objects = blocks.ToArray();

@@ -95,7 +95,7 @@ public class SmoothFollowSide : MonoBehaviour
 	public float damping = 5.0f;
 	public float maxSmoothSpeed = 20.0f;
 
-	protected GameObject m_Target;
+	public GameObject m_Target;			// the scene sets it, or SetTargetObj
 	protected Rect m_RectMax;
 	protected Rect m_RectMin;
 	protected bool m_bRect;
