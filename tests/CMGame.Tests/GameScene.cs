@@ -177,6 +177,8 @@ namespace CMGame.Tests
 			{
 				for (int i = 0; i < 3; i++) ui.m_PopupTouchFlyingNPC.gameObject.AddComponent<AudioSource>();
 				Wire(ui.m_StageTitle.m_BossNode.AddComponent<CMUiStageTitleNode>(), 1);
+				foreach (Component popup in new Component[] { ui.m_PopupTouchFlying, ui.m_PopupTouchFlyingNPC, ui.m_PopupTouchRevive }) popup.gameObject.SetActive(false);
+				ui.m_ResultManager.m_Background.SetActive(false);
 				ui.m_spriteItemSlots = new NcSpriteAnimation[3];
 				for (int i = 0; i < 3; i++) (ui.m_spriteItemSlots[i] = Child(ui.transform, "slot" + i).AddComponent<NcSpriteAnimation>()).gameObject.AddComponent<NcCurveAnimation>();
 			});
@@ -209,11 +211,12 @@ namespace CMGame.Tests
 			stage.gameObject.AddComponent<NcAttachPrefab>();
 			stage.m_MapPrefab = Prefab<Transform>("map").gameObject;
 			Child(stage.m_MapPrefab.transform, "MapRect").transform.localScale = new Vector3(16, 9, 1);
+			Child(stage.m_MapPrefab.transform, "background");
 			CMMapWaveInfo wave = Child(stage.transform, "1").AddComponent<CMMapWaveInfo>();
 			CMMapMonEvent monsters = wave.gameObject.AddComponent<CMMapMonEvent>();
 			monsters.m_CharCode = Monster; monsters.m_nGroupCount = 2; monsters.m_fWaveStartDelayTime = 0.1f; monsters.m_fGroupIntervalTime = 0.1f;
 			CMMapItemEvent coins = wave.gameObject.AddComponent<CMMapItemEvent>();
-			coins.m_ItemCode = MAPITEM_CODE.MONEY; coins.m_nMaxCreateCount = 1; coins.m_fItemArg = 5;
+			coins.m_ItemCode = MAPITEM_CODE.MONEY; coins.m_nMaxCreateCount = 1; coins.m_fItemArg = 5; coins.m_fIntervalTime = 1;
 			CMMapWaveInfo bossWave = Child(stage.transform, "2").AddComponent<CMMapWaveInfo>();
 			bossWave.m_WaveType = CMMapWaveInfo.WAVE_TYPE.BOSS;
 			CMMapMonEvent boss = bossWave.gameObject.AddComponent<CMMapMonEvent>();

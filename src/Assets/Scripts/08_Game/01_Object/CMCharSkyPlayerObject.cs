@@ -9,10 +9,13 @@ public class CMCharSkyPlayerObject : CMCharSkyObject
 	public float m_fBulletSpeed = 12.0f;
 	public float m_fMaxMp = 10.0f;
 	public float m_fSkillRadius = 6.0f;
+	public float m_fBreakTime = 2.0f;
 
 	protected float m_fMp;
 	protected float m_fBoostRemainDist;
 	protected bool m_bFlyOut;
+	protected bool m_bBoosting;
+	protected bool m_bAccelator;
 	protected gEnum.WAND_CODE m_WandCode;
 	protected CMDataCharDropItemInfo m_PowerUpItem;
 	protected CMMatchPlayerInfo m_MatchPlayerInfo;
@@ -26,6 +29,7 @@ public class CMCharSkyPlayerObject : CMCharSkyObject
 		base.OnInitControl();
 		m_fMp = m_fMaxMp;
 		m_fBoostRemainDist = 0;
+		m_bBoosting = false;
 		m_bFlyOut = false;
 		m_PowerUpItem = null;
 		m_WingsChars.Clear();
@@ -58,24 +62,52 @@ public class CMCharSkyPlayerObject : CMCharSkyObject
 	}
 
 	//------------------------------------------------------------------ commands
-	// the map runs by fast for a distance, the player can not be hurt meanwhile
+	// the map runs by fast for a distance (the booster item, or the bonus wave's accelerator), the player can not be hurt meanwhile
 	public void CommandItemBoosterDist(float fDist)
 	{
-		m_fBoostRemainDist = Mathf.Max(m_fBoostRemainDist, fDist);
-		CMGameSystem.inst.SetGameBoosterSpeed(CMGameLevel.m_fBoosterSpeedRate, 0.3f);
+		StartBooster(fDist, false);
 	}
 
 	public void CommandItemBoosterAccel(float fDist)
 	{
+		StartBooster(fDist, true);
+	}
+
+	protected void StartBooster(float fDist, bool bAccelator)
+	{
+		if (!m_bBoosting || m_bAccelator != bAccelator)
+		{
+			m_bBoosting = true;
+			m_bAccelator = bAccelator;
+			if (bAccelator) CMGameManager.inst.SetAccelatorStart();
+			else CMGameManager.inst.SetBoosterStart();
+		}
 		m_fBoostRemainDist = Mathf.Max(m_fBoostRemainDist, fDist);
-		CMGameSystem.inst.SetGameBoosterSpeed(CMGameLevel.m_fBonusWaveSpeedRate, 0.3f);
 	}
 
 	public void CommandBoosterEnding()
 	{
-		if (m_fBoostRemainDist <= 0) return;
+		if (!m_bBoosting) return;
+		m_bBoosting = false;
 		m_fBoostRemainDist = 0;
-		CMGameSystem.inst.SetGameBoosterSpeed(1.0f, 0.3f);
+		if (m_bAccelator) CMGameManager.inst.SetAccelatorStop();
+		else CMGameManager.inst.SetBoosterStop();
+	}
+
+	// the brake button slows the run for a while, for its MP
+	protected void CommandBreak()
+	{
+		float fUseMp = CMGameData.inst.m_PlayerCharList.m_fMpUseBreak;
+		if (m_fMp < fUseMp) return;
+		m_fMp -= fUseMp;
+		CMGameManager.inst.SetBreakStart();
+		CancelInvoke("CommandBreakEnding");
+		Invoke("CommandBreakEnding", m_fBreakTime);
+	}
+
+	protected void CommandBreakEnding()
+	{
+		CMGameManager.inst.SetBreakStop();
 	}
 
 	public void CommandItemWarpDist(CMDataCharShopItemInfo itemInfo) { CommandItemBoosterDist(itemInfo.m_fValue); }
@@ -125,10 +157,12 @@ public class CMCharSkyPlayerObject : CMCharSkyObject
 
 		if (0 < m_fBoostRemainDist)
 		{
-			m_fBoostRemainDist -= fElapsedTime * CMGameMain.inst.m_fMoveTimeScale * CMGameMain.inst.GetGameTimeScale();
+			m_fBoostRemainDist -= fElapsedTime * CMGameMain.inst.m_fMoveTimeScale;
 			if (m_bFlyOut) transform.position += Vector3.right * (fElapsedTime * CMGameMain.inst.m_fMoveTimeScale);
 			else if (m_fBoostRemainDist <= 0) CommandBoosterEnding();
 		}
+
+		if (IsControlObject() && CMInputManager.inst.IsInputBreak()) CommandBreak();
 
 		// a match: my place goes to the session, the others' come from it
 		if (m_MatchPlayerInfo != null)
