@@ -72,7 +72,7 @@ namespace CMGame.Tests
 					data.m_CharAttrList.m_AttrInfoList.Add(new CMCharAttrInfo { m_AttrCode = code, m_fLevelValues = new float[] { 1, 1.5f, 2, 2.5f, 3 } });
 				data.m_PlayerCharList = data.gameObject.AddComponent<CMDataPlayerCharList>();
 				data.m_PlayerCharList.m_DataInfoList = new List<CMDataPlayerCharInfo>();
-				foreach (CHAR_CODE code in new[] { CHAR_CODE.SKP_BLUE, CHAR_CODE.sunny })
+				foreach (CHAR_CODE code in new[] { CHAR_CODE.SKP_BLUE, CHAR_CODE.sunny, Lusi })
 					data.m_PlayerCharList.m_DataInfoList.Add(new CMDataPlayerCharInfo { m_Code = code, m_ReadyIconNameSkill = "skill_" + code });
 				data.m_PlayerCharList.m_ReadyIconNameHp = "ready_hp";
 				data.m_PlayerWandList = data.gameObject.AddComponent<CMDataPlayerWandList>();
@@ -85,7 +85,7 @@ namespace CMGame.Tests
 				}
 				data.m_PlayerWingsList = data.gameObject.AddComponent<CMDataPlayerWingsList>();
 				data.m_PlayerWingsList.m_DataInfoList = new List<CMDataPlayerWingsInfo>();
-				foreach (CHAR_CODE code in new[] { CHAR_CODE.SKW_YELLOW, CHAR_CODE.SKW_GOLD, CHAR_CODE.SKW_RED, CHAR_CODE.SKW_DARK, CHAR_CODE.SKH_STARS })
+				foreach (CHAR_CODE code in WingsCodes)
 				{
 					CMDataPlayerWingsInfo wings = new CMDataPlayerWingsInfo { m_WingsType = (int)code < 1300 ? WINGS_TYPE.ATTACK : WINGS_TYPE.BUFF, m_nBuyCosts = new[] { 0, 10, 20, 30, 40 } };
 					wings.SetCodeInfo(code);
@@ -143,11 +143,13 @@ namespace CMGame.Tests
 
 		public const CHAR_CODE Monster = (CHAR_CODE)2001;
 		public const CHAR_CODE Boss = (CHAR_CODE)2101;
+		public const CHAR_CODE Lusi = (CHAR_CODE)1102;
+		static readonly CHAR_CODE[] WingsCodes = { CHAR_CODE.SKW_YELLOW, CHAR_CODE.SKW_GOLD, CHAR_CODE.SKW_RED, CHAR_CODE.SKW_DARK, CHAR_CODE.SKH_STARS, CHAR_CODE.SKH_MAGNETS, CHAR_CODE.SKH_COINS, CHAR_CODE.SKH_POWERS, CHAR_CODE.SKH_SHIELDS };
 
 		// the game scene, run until the first wave has started
-		public static void Playing(GAME_MODE mode)
+		public static void Playing(GAME_MODE mode, int nStageNum = 1)
 		{
-			Game(mode);
+			Game(mode, nStageNum);
 			GameHost.RunUntil(() => CMGameSystem.inst != null && CMGameSystem.inst.m_StageState == CMGameSystem.STAGE_STATE_TYPE.WAVE_START, 600);
 		}
 
@@ -177,7 +179,7 @@ namespace CMGame.Tests
 			{
 				for (int i = 0; i < 3; i++) ui.m_PopupTouchFlyingNPC.gameObject.AddComponent<AudioSource>();
 				Wire(ui.m_StageTitle.m_BossNode.AddComponent<CMUiStageTitleNode>(), 1);
-				foreach (Component popup in new Component[] { ui.m_PopupTouchFlying, ui.m_PopupTouchFlyingNPC, ui.m_PopupTouchRevive }) popup.gameObject.SetActive(false);
+				foreach (Component popup in new Component[] { ui.m_PopupTouchFlying, ui.m_PopupTouchRevive }) popup.gameObject.SetActive(false);
 				ui.m_ResultManager.m_Background.SetActive(false);
 				ui.m_spriteItemSlots = new NcSpriteAnimation[3];
 				for (int i = 0; i < 3; i++) (ui.m_spriteItemSlots[i] = Child(ui.transform, "slot" + i).AddComponent<NcSpriteAnimation>()).gameObject.AddComponent<NcCurveAnimation>();
@@ -235,11 +237,12 @@ namespace CMGame.Tests
 				List<CMObject> chars = new List<CMObject>
 				{
 					Character<CMCharSkyPlayerObject>(CHAR_CODE.SKP_BLUE, 10, 0, c => c.m_BulletPrefab = bullet),
+					Character<CMCharSkyPlayerObject>(Lusi, 10, 0, c => c.m_BulletPrefab = bullet),
 					Character<CMCharSkyMonObject>(Monster, 3, 4),
 					Character<CMCharSkyBossObject>(Boss, 30, 1),
 				};
-				foreach (CHAR_CODE code in new[] { CHAR_CODE.SKW_YELLOW, CHAR_CODE.SKW_GOLD, CHAR_CODE.SKW_RED, CHAR_CODE.SKW_DARK })
-					chars.Add(Character<CMCharSkyWingsObject>(code, 10, 0));
+				foreach (CHAR_CODE code in WingsCodes)
+					chars.Add((int)code < 1300 ? (CMObject)Character<CMCharSkyWingsObject>(code, 10, 0) : Character<CMCharSkyBufWingsObject>(code, 10, 0));
 				List<CMObject> items = new List<CMObject>
 				{
 					Prefab<CMMapItemMoneyObject>("money", i => { i.m_ItemCode = MAPITEM_CODE.MONEY; i.m_nMoney = 1; }),
