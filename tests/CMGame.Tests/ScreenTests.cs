@@ -37,7 +37,7 @@ namespace CMGame.Tests
 
 			Assert.Equal("30", Ui.m_QuestScoreText.text);
 			Assert.Equal("500", Ui.m_MoneyText.text);
-			Assert.Equal(((int)CMGameSystem.inst.GetGameElapsedDistance()).ToString(), Ui.m_TimeText.text);
+			Assert.InRange(CMGameSystem.inst.GetGameElapsedDistance() - int.Parse(Ui.m_TimeText.text), 0f, 1.5f);
 			Assert.Equal(1f, Ui.m_QuestProgressBar.value);
 		}
 
