@@ -20,24 +20,37 @@ namespace CMGame.Tests
 			for (Type t = owner.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
 				{
-					if (f.GetValue(owner) != null && !(f.GetValue(owner) is Array)) continue;
 					Type ft = f.FieldType;
-					if (ft.IsArray && (typeof(Component).IsAssignableFrom(ft.GetElementType()) || ft.GetElementType() == typeof(GameObject)))
+					if (ft.IsArray && Wirable(ft.GetElementType()))
 					{
-						if (f.GetValue(owner) == null) f.SetValue(owner, Array.CreateInstance(ft.GetElementType(), 0));
-						continue;
+						Array array = (Array)f.GetValue(owner) ?? Array.CreateInstance(ft.GetElementType(), 5);
+						for (int i = 0; i < array.Length; i++) if (array.GetValue(i) == null) array.SetValue(Widget(owner, f.Name + i, ft.GetElementType(), depth), i);
+						f.SetValue(owner, array);
 					}
-					bool isObject = ft == typeof(GameObject) || ft == typeof(Transform);
-					if (!isObject && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || ft == typeof(NcAttachPrefab) || ft.GetField("inst", BindingFlags.Static | BindingFlags.Public) != null)) continue;
-					GameObject go = new GameObject(f.Name);
-					go.transform.parent = owner.transform;
-					if (ft == typeof(GameObject)) { f.SetValue(owner, go); continue; }
-					if (ft == typeof(Transform)) { f.SetValue(owner, go.transform); continue; }
-					Component c = go.AddComponent(ft);
-					if (c is CMLocalizationText) go.AddComponent<UILabel>();
-					f.SetValue(owner, c);
-					if (0 < depth && c is MonoBehaviour) Wire(c, depth - 1);
+					else if (f.GetValue(owner) == null && Wirable(ft)) f.SetValue(owner, Widget(owner, f.Name, ft, depth));
 				}
+		}
+
+		// scene objects, not prefab holders, a second one of a singleton, or what a run creates
+		static bool Wirable(Type t)
+		{
+			if (t == typeof(GameObject)) return true;
+			if (t == typeof(CMGameSystem) || t == typeof(CMMapSystem)) return false;
+			FieldInfo inst = t.GetField("inst", BindingFlags.Static | BindingFlags.Public);
+			return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(NcAttachPrefab) && (inst == null || inst.GetValue(null) as UnityEngine.Object == null);
+		}
+
+		static object Widget(Component owner, string name, Type type, int depth)
+		{
+			GameObject go = new GameObject(name);
+			go.transform.parent = owner.transform;
+			go.AddComponent<AudioSource>();
+			if (type == typeof(GameObject)) return go;
+			if (type == typeof(Transform)) return go.transform;
+			Component c = go.GetComponent(type) ?? go.AddComponent(type);
+			if (c is CMLocalizationText) go.AddComponent<UILabel>();
+			if (0 < depth && c is MonoBehaviour) Wire(c, depth - 1);
+			return c;
 		}
 
 		public static GameObject Child(Transform parent, string name)
@@ -94,6 +107,8 @@ namespace CMGame.Tests
 				data.m_CharItemDropList = data.gameObject.AddComponent<CMDataCharDropItemList>();
 				data.m_CharItemDropList.m_DataInfoList.Add(new CMDataCharDropItemInfo { m_Code = (DROPITEM_CODE)1 });
 				data.m_CharItemShopList = data.gameObject.AddComponent<CMDataCharShopItemList>();
+				foreach (SHOPITEM_CODE code in Enum.GetValues(typeof(SHOPITEM_CODE)))
+					data.m_CharItemShopList.m_DataInfoList.Add(new CMDataCharShopItemInfo { m_Code = code, m_nCost = 100 * (int)code, m_fValue = 1 });
 				foreach (GAME_MODE mode in new[] { GAME_MODE.SINGLE_RANK, GAME_MODE.SINGLE_QUEST, GAME_MODE.SINGLE_STAGE, GAME_MODE.MULIT_MATCH })
 				{
 					CMGameModeInfo info = Child(data.transform, mode.ToString()).AddComponent<CMGameModeInfo>();
@@ -274,6 +289,20 @@ namespace CMGame.Tests
 				c.m_CharCode = code; c.m_fMaxHp = fMaxHp; c.m_nMaxPoolCount = nPoolCount;
 				c.m_Collider = c.gameObject.AddComponent<BoxCollider>();
 				if (setup != null) setup(c);
+			});
+		}
+
+		// the main scene (1_Main) as CMApp.LoadSceneMain leaves it
+		public static CMUiMainManager Main(Action<CMUiMainManager> setup = null)
+		{
+			Data();
+			return Wired<CMUiMainManager>("CMUiMainManager", m =>
+			{
+				foreach (FieldInfo f in typeof(CMUiMainManager).GetFields())
+					if ((f.Name.StartsWith("m_Dialog") || f.Name.StartsWith("m_Popup")) && f.GetValue(m) is Component) ((Component)f.GetValue(m)).gameObject.SetActive(false);
+				foreach (GameObject locked in m.m_MainPlayerSlot.m_AttackWingLock) { locked.AddComponent<TweenAlpha>().enabled = false; locked.AddComponent<TweenScale>().enabled = false; }
+				m.m_PopupRoulette.m_RouletteAnimation.AddCurveInfo(new NcCurveAnimation.NcInfoCurve());
+				if (setup != null) setup(m);
 			});
 		}
 	}

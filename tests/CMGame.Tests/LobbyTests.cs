@@ -1,0 +1,194 @@
+using BRIVABEX.Model;
+using gEnum;
+using UnityEngine;
+using Xunit;
+
+namespace CMGame.Tests
+{
+	// the main scene: lobby, shops, wings, player slot, top bar, roulette, missions and the game start (issue 9)
+	public class LobbyTests
+	{
+		public LobbyTests()
+		{
+			GameHost.FreshDevice();
+			GameHost.StartApp();
+		}
+
+		static CMUiMainManager Main { get { return CMUiMainManager.inst; } }
+		static CMMyDataUserInfos Me { get { return CMApp.playerData.m_MyUserInfos; } }
+		static User Saved { get { return User.FindById(1); } }
+
+		static CMUiMainManager Lobby()
+		{
+			CMApp.playerData.SkipAllTutorial();
+			CMUiMainManager main = GameScene.Main();
+			GameHost.Frames(2);
+			return main;
+		}
+
+		// a click on a widget named as the item index, as NGUI sends it
+		static void Click(Component panel, string handler, string itemName)
+		{
+			panel.SendMessage(handler, new GameObject(itemName));
+		}
+
+		// the confirm box is answered; the reply comes a frame later
+		static void Answer(bool ok)
+		{
+			Main.m_PopupMsgBox.SendMessage(ok ? "OnClickOk" : "OnClickCancel");
+			GameHost.Frames(2);
+		}
+
+		static void Rich(int coins, int diamonds)
+		{
+			Server.Give("1", coins, diamonds);
+			Me.profileSaveCoin(Saved.Coins, true);
+			Me.profileSaveDiamond(Saved.Diamonds, true);
+		}
+
+		[Fact]
+		public void TheLobbyStartsFromTheSavedOptionsShowsTheTutorialAndSwitchesPages()
+		{
+			NcPlayerPrefs.SetBool("m_bOptionMusic", false);
+			CMUiMainManager main = GameScene.Main();
+			GameHost.Frames(2);
+
+			Assert.False(CMApp.playerData.m_bOptionMusic);
+			Assert.True(main.m_MainWindowLobby.gameObject.activeSelf);
+			Assert.True(main.m_MainTutorial.gameObject.activeSelf);
+
+			main.SetMainPage(UIMAIN_PAGE.ROOM_RANK);
+			Assert.False(main.m_MainWindowLobby.gameObject.activeSelf);
+			Assert.True(main.m_MainWindowRoomRank.gameObject.activeSelf);
+			Assert.Equal(GAME_MODE.SINGLE_RANK, CMApp.inst.GetCurrentGameMode());
+		}
+
+		[Fact]
+		public void AnExpiredBuildShowsItsBox()
+		{
+			CMApp.playerData.SkipAllTutorial();
+			GameScene.Main(m => { m.m_bTestEndDate = true; m.m_TestEndDate = "2020-01-01"; });
+			GameHost.Frames(2);
+
+			Assert.True(Main.m_PopupMsgBox.gameObject.activeSelf);
+			Assert.Equal("expired", Main.m_PopupMsgBox.m_LabelMsg.text);
+		}
+
+		[Fact]
+		public void EnergyIsBoughtForDiamondsAfterAskingAndRefusedWhenShort()
+		{
+			Lobby();
+			Me.profileSaveDiamond(0, true);
+			Click(Main.m_DialogShopWing, "OnClickItem", "0");
+			Assert.True(Main.m_DialogShopDia.gameObject.activeSelf);
+			int energy = Saved.Energys;
+
+			Rich(0, 100);
+			Click(Main.m_DialogShopWing, "OnClickItem", "0");
+			Answer(true);
+
+			Assert.True(Saved.Energys > energy);
+			Assert.Equal(Saved.Diamonds, Me.m_nDiamond);
+			Assert.Equal(Saved.Energys, Me.m_nEnergyCount);
+		}
+
+		[Fact]
+		public void CoinsAreBoughtForDiamondsAndACancelBuysNothing()
+		{
+			Lobby();
+			Rich(0, 100);
+			int coins = Saved.Coins;
+			Click(Main.m_DialogShopCoin, "OnClickItem", "0");
+			Answer(false);
+			Assert.Equal(coins, Saved.Coins);
+
+			Click(Main.m_DialogShopCoin, "OnClickItem", "0");
+			Answer(true);
+			Assert.True(Saved.Coins > coins);
+			Assert.Equal(Saved.Coins, Me.m_nCoin);
+		}
+
+		[Fact]
+		public void AnItemIsBoughtForCoinsAndRefusedWhenShort()
+		{
+			Lobby();
+			CMUiPanelMainItemShop shop = Main.m_MainItemShop;
+			Me.profileSaveCoin(0, true);
+			shop.OnClickShopItem();
+			GameHost.Frames(2);
+			Assert.True(Main.m_DialogShopCoin.gameObject.activeSelf);
+
+			Rich(100000, 0);
+			int coins = Saved.Coins;
+			shop.OnClickShopItem();
+			GameHost.Frames(2);
+			Assert.Equal(coins - 100, Saved.Coins);
+			Assert.Equal(Saved.Coins, Me.m_nCoin);
+			Assert.Equal(UserItem.FindOneByUserIdAndItemCode(1, (int)SHOPITEM_CODE.WARP).ItemCount, CMApp.playerData.m_MyPlayerItemInfos.GetPlayerItemCount(SHOPITEM_CODE.WARP));
+		}
+
+		[Fact]
+		public void TheTopBarShowsCoinsDiamondsAndEnergy()
+		{
+			Lobby();
+			Rich(1234, 56);
+			Main.m_MainTop.UpdateMoneyAndDiamond();
+			GameHost.Frames(1);
+
+			Assert.Equal(Saved.Coins.ToString("n0"), Main.m_MainTop.m_MoneyLabel.text);
+			Assert.Equal(Saved.Diamonds.ToString("n0"), Main.m_MainTop.m_DiaLabel.text);
+			Assert.Equal(Me.m_nEnergyCount / 5f, Main.m_MainTop.m_WingCountSlider.value);
+		}
+
+		[Fact]
+		public void AWingsSlotIsUnlockedForDiamonds()
+		{
+			Lobby();
+			Rich(0, 100);
+			int diamonds = Saved.Diamonds;
+			Assert.Equal(1, Me.m_AttackWing2Lock);
+			Main.m_MainPlayerSlot.SendMessage("OnClickWingsSlot1");
+			Answer(true);
+
+			Assert.Equal(0, Me.m_AttackWing2Lock);
+			Assert.True(Main.m_MainPlayerSlot.m_AttackWingLock[1].GetComponent<TweenAlpha>().enabled);
+			Assert.Equal(diamonds - 10, Saved.Diamonds);
+		}
+
+		[Fact]
+		public void TheRouletteSpendsAKeyAndShowsItsReward()
+		{
+			Lobby();
+			Server.Give("1", keys: 3);
+			Me.profileSaveKey(Saved.Keys);
+			CMUiPanelPopupRoulette roulette = Main.m_PopupRoulette;
+			roulette.ShowPopupPage(0, 0);
+			int keys = Saved.Keys;
+
+			Click(roulette, "OnClickStart", "start");
+			GameHost.Frames(2);
+			roulette.SendMessage("OnEndRoulette");
+			GameHost.Frames(30);
+
+			Assert.Equal(keys - 1, Saved.Keys);
+			Assert.Equal(Saved.Keys, Me.m_nKey);
+			Assert.Equal(Saved.Coins, Me.m_nCoin);
+			Assert.True(roulette.m_PanelPopupGetInfoItem.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void StartingAnEpisodeSpendsEnergyAndGoesToLoading()
+		{
+			Lobby();
+			Main.SetMainPage(UIMAIN_PAGE.ROOM_RANK);
+			int energy = Saved.Energys;
+			Main.m_MainWindowRoomRank.m_PopupGameStart.OnClickStartGame();
+			GameHost.Frames(2);
+
+			Assert.Equal(energy - 1, Saved.Energys);
+			Assert.Equal(CMApp.SCENE_LOADING, Host.RequestedScene);
+			Assert.Equal(CMApp.LOADING_TO.GAME, CMApp.SceneLoadingTo);
+			Assert.Equal(GAME_MODE.SINGLE_RANK, CMApp.inst.GetCurrentGameMode());
+		}
+	}
+}
