@@ -122,7 +122,7 @@ namespace CMGame.Tests
 			int coins = Saved.Coins;
 			shop.OnClickShopItem();
 			GameHost.Frames(2);
-			Assert.Equal(coins - 100, Saved.Coins);
+			Assert.Equal(coins - ConfigShopItem.FindOneByItemCode((int)SHOPITEM_CODE.WARP).Cost, Saved.Coins);
 			Assert.Equal(Saved.Coins, Me.m_nCoin);
 			Assert.Equal(UserItem.FindOneByUserIdAndItemCode(1, (int)SHOPITEM_CODE.WARP).ItemCount, CMApp.playerData.m_MyPlayerItemInfos.GetPlayerItemCount(SHOPITEM_CODE.WARP));
 		}
