@@ -49,6 +49,7 @@ namespace CMGame.Tests
 			if (type == typeof(Transform)) return go.transform;
 			Component c = go.GetComponent(type) ?? go.AddComponent(type);
 			if (c is CMLocalizationText) go.AddComponent<UILabel>();
+			if (c is UISpriteAnimation) go.AddComponent<UISprite>();
 			if (0 < depth && c is MonoBehaviour) Wire(c, depth - 1);
 			return c;
 		}

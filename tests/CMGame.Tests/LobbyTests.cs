@@ -190,5 +190,49 @@ namespace CMGame.Tests
 			Assert.Equal(CMApp.LOADING_TO.GAME, CMApp.SceneLoadingTo);
 			Assert.Equal(GAME_MODE.SINGLE_RANK, CMApp.inst.GetCurrentGameMode());
 		}
+
+		[Fact]
+		public void AGachaWingIsBoughtShownAndEquippedInASlot()
+		{
+			Lobby();
+			Rich(0, 100);
+			int owned = BelongToUser<UserWing>.FindAllByUserId(1).Count;
+			Main.OnClickControlsWings();
+			Main.m_DialogSelectWings.BuyGacha();
+			Answer(true);
+
+			Assert.Equal(owned + 1, BelongToUser<UserWing>.FindAllByUserId(1).Count);
+			Assert.Equal(Saved.Diamonds, Me.m_nDiamond);
+			Assert.True(Main.m_DialogSelectWings.m_PanelPopupGetInfoWings.gameObject.activeSelf);
+
+			CMDataWingsNode got = CMApp.playerData.m_MyPlayerWingsInfos.GetMyPlayerWingsList()[0];
+			bool attack = got.m_WingsType == WINGS_TYPE.ATTACK;
+			CMUiPanelDialogSelectWings select = (CMUiPanelDialogSelectWings)typeof(CMUiMainManager).GetField(attack ? "m_DialogSelectWingsAttack" : "m_DialogSelectWingsBuff", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(Main);
+			select.ShowPopupPage((int)got.m_WingsType, 0);
+			select.ChangeSelected((int)got.m_WingsType, 0);
+			GameHost.Frames(2);
+			Assert.Equal(got.m_Code, attack ? Me.m_CurrentAttackWingsSlots[0] : Me.m_CurrentBuffWingsSlot);
+			Assert.Equal((int)got.m_Code, attack ? Saved.AttWings1 : Saved.BuffWings);
+		}
+
+		[Fact]
+		public void AWingsClassIsRaisedForDiamonds()
+		{
+			Lobby();
+			Rich(0, 500);
+			Main.OnClickControlsWings();
+			CMUiPanelDialogSelectWings wings = Main.m_DialogSelectWings;
+			wings.BuyGacha();
+			Answer(true);
+			wings.m_PanelPopupGetInfoWings.SendMessage("OnClickOk");
+			CMDataWingsNode first = CMApp.playerData.m_MyPlayerWingsInfos.GetMyPlayerWingsList()[0];
+			WINGS_CLASS before = first.m_WingsClass;
+
+			wings.BuySelectedClassUp(0, 0);
+			Answer(true);
+
+			Assert.Equal(before + 1, CMApp.playerData.m_MyPlayerWingsInfos.GetMyPlayerWingsList().Find(w => w.m_Code == first.m_Code).m_WingsClass);
+			Assert.Equal((int)before + 1, BelongToUser<UserWing>.FindAllByUserId(1).Find(w => w.WingCode == (int)first.m_Code).WingClass);
+		}
 	}
 }
