@@ -234,5 +234,51 @@ namespace CMGame.Tests
 			Assert.Equal(before + 1, CMApp.playerData.m_MyPlayerWingsInfos.GetMyPlayerWingsList().Find(w => w.m_Code == first.m_Code).m_WingsClass);
 			Assert.Equal((int)before + 1, BelongToUser<UserWing>.FindAllByUserId(1).Find(w => w.WingCode == (int)first.m_Code).WingClass);
 		}
+
+		[Fact]
+		public void AReachedMissionsRewardIsClaimed()
+		{
+			Lobby();
+			MISSION_Info mission = CMApp.playerData.m_MyPlayerMissionInfos.GetMissionList().Find(m => ConfigTaskLimit.FindOneByTaskClass(m.TASK_MISSION_ID / 100 * 100).TaskType == 3);
+			UserMission reached = UserMission.FindByUserIdAndMissionId(1, mission.TASK_MISSION_ID);
+			reached.MissionSum = mission.MISSION_SUM = reached.MissionCond;
+			reached.Save();
+			Main.m_PopupMissions.ShowPopupPage();
+			CMUiMissionItemNode node = System.Array.Find(Main.m_PopupMissions.GetComponentsInChildren<CMUiMissionItemNode>(true), n => n.m_ItemData != null && n.m_ItemData.info == mission);
+			Assert.True(node.m_ButtonCheck.gameObject.activeSelf);
+			User before = Saved;
+			int missionId = mission.TASK_MISSION_ID;
+
+			node.SendMessage("OnClickCheck");
+			GameHost.Frames(2);
+
+			Assert.True(Saved.Coins + Saved.Diamonds + Saved.Keys + Saved.Energys > before.Coins + before.Diamonds + before.Keys + before.Energys);
+			Assert.Equal(Saved.Coins, Me.m_nCoin);
+			Assert.Equal(Saved.Diamonds, Me.m_nDiamond);
+			Assert.True(mission.TASK_MISSION_ID != missionId || mission.MISSION_CLOSE > 0);
+		}
+
+		[Fact]
+		public void TwoAClassWingsAreMixedIntoAnSClassWing()
+		{
+			foreach (int code in new[] { (int)CHAR_CODE.SKW_YELLOW, (int)CHAR_CODE.SKH_STARS })
+				new UserWing(1) { WingCode = code, WingType = code < 1300 ? 1 : 2, WingClass = 3, WingLevel = 1 }.Save();
+			GameHost.Restart();
+			NcPlayerPrefs.Load();
+			GameHost.StartApp();
+			Lobby();
+			ConfigShopSwingsMix recipe = ConfigShopSwingsMix.FindByAttackCodeAndBuffCode((int)CHAR_CODE.SKW_YELLOW, (int)CHAR_CODE.SKH_STARS);
+			Rich(0, recipe.Cost);
+			CMUiPanelPopupWingsMix mix = Main.m_DialogSelectWings.m_WingsMix;
+
+			mix.ShowWingsMix(CMApp.playerData.m_MyPlayerWingsInfos.GetMyPlayerWingsList().Find(w => w.m_Code == CHAR_CODE.SKW_YELLOW));
+			Click(mix, "OnClickItem", "0");
+			mix.SendMessage("OnClickMix");
+			GameHost.Frames(2);
+
+			Assert.NotNull(UserWing.FindOneByUserIdAndWingCode(1, recipe.MixCode));
+			Assert.Equal(Saved.Diamonds, Me.m_nDiamond);
+			Assert.True(mix.m_PanelPopupGetInfoWings.gameObject.activeSelf);
+		}
 	}
 }
