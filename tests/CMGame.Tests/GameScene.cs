@@ -35,7 +35,7 @@ namespace CMGame.Tests
 		static bool Wirable(Type t)
 		{
 			if (t == typeof(GameObject)) return true;
-			if (t == typeof(CMGameSystem) || t == typeof(CMMapSystem)) return false;
+			if (t == typeof(CMGameSystem) || t == typeof(CMMapSystem) || t == typeof(CMNetCloudConnect) || t == typeof(CMNetServerConnect)) return false;
 			FieldInfo inst = t.GetField("inst", BindingFlags.Static | BindingFlags.Public);
 			return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(NcAttachPrefab) && (inst == null || inst.GetValue(null) as UnityEngine.Object == null);
 		}

@@ -92,6 +92,8 @@ public class CMUi4ResultMatch : MonoBehaviour
             GameObject selectedInstObj = NgObject.CreateGameObject(this.m_UIGrid.gameObject, this.m_RankItemNode.gameObject);
             selectedInstObj.SetActive(true);
             CMUiRankItemNode selectedInst = selectedInstObj.GetComponent<CMUiRankItemNode>();
+            List<CMMatchPlayerInfo> rankList = CMApp.playerData.m_MyPlayerMatchInfos.GetMatchPlayerRankList();
+            if (i < rankList.Count) selectedInst.SetItem(i + 1, new CMUserScoreInfo { m_UserName = rankList[i].m_UserName });
             selectedInstObj.name = instCount.ToString();
             this.m_ChildRankItemNode.Add(selectedInst);
             instCount++;
