@@ -38,7 +38,7 @@ namespace CMGame.Tests
 
 		static CMNetServerConnect NewSession(string name)
 		{
-			return GameScene.Wired<CMNetServerConnect>(name, s => { s.m_nIntervalDispatch = s.m_nIntervalSend = 0; s.m_nIntervalMove = int.MaxValue; });
+			return GameScene.Wired<CMNetServerConnect>(name, s => { s.m_nIntervalDispatch = s.m_nIntervalSend = -1; s.m_nIntervalMove = int.MaxValue; });
 		}
 
 		static void Connect(CMNetServerConnect session, string room, string player)
