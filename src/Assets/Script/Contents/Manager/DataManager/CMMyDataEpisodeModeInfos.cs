@@ -129,6 +129,7 @@ public class CMMyDataEpisodeModeInfos : CMMyDataModeInfos
         base.OnReadyGameMode();
 
         m_fCurrentScore = 0;
+        m_fCurrentRealScore = 0;
         m_nLastEpisodeNum = CMApp.inst.m_nStartMapGroupNum;
         m_nLastStageNum = CMApp.inst.m_nStartMapStageNum;
     }
