@@ -114,6 +114,7 @@ namespace CMGame.Tests
 			GameHost.Frames(2);
 
 			Assert.Equal(5, CMApp.playerData.m_MyPlayerQuestInfos.GetPlayerQuestInfo(1, 2).m_nStarHighCount);
+			Assert.Equal(1f, CMUiGameManager.inst.m_ResultManager.m_ResultQuest.m_SliderHighStar.value);
 			Assert.Equal(coins + ConfigRewardTask.FindOneByTaskId(2).RewardVal1, CMApp.playerData.m_MyUserInfos.m_nCoin);
 			Assert.Equal(0, BelongToUser<UserDaily>.FindOneByUserId(1).TaskDaily1);
 		}

@@ -152,5 +152,20 @@ namespace CMGame.Tests
 			Assert.False(CMApp.IsGamePlaying());
 			Assert.True(Ui.m_ResultManager.IsShow());
 		}
+
+		[Fact]
+		public void TheStageResultCountsUpTheRunAndGoesBackThroughSpace()
+		{
+			GameScene.Playing(GAME_MODE.SINGLE_STAGE);
+			CMGameLevel.inst.AddPlayerScore(8, 8, null);
+			CMApp.inst.EndGame(false, 1f);
+			CMUi4ResultStage stage = Ui.m_ResultManager.m_ResultStage;
+			GameHost.Frames(200);
+
+			Assert.Equal("80", stage.m_LabelScore.text);
+			Assert.Equal("80", stage.m_LabelHighScore.text);
+			stage.SendMessage("OnClickMain");
+			Assert.Equal(CMApp.SCENE_SPACE, Host.RequestedScene);
+		}
 	}
 }
