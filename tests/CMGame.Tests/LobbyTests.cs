@@ -64,7 +64,7 @@ namespace CMGame.Tests
 		}
 
 		[Fact]
-		public void AnExpiredBuildShowsItsBox()
+		public void AnExpiredBuildShowsItsBoxAndTodaysAttendancePopsUp()
 		{
 			CMApp.playerData.SkipAllTutorial();
 			GameScene.Main(m => { m.m_bTestEndDate = true; m.m_TestEndDate = "2020-01-01"; });
@@ -72,6 +72,7 @@ namespace CMGame.Tests
 
 			Assert.True(Main.m_PopupMsgBox.gameObject.activeSelf);
 			Assert.Equal("expired", Main.m_PopupMsgBox.m_LabelMsg.text);
+			Assert.True(Main.m_PopupAttendNew.gameObject.activeSelf);
 		}
 
 		[Fact]

@@ -18,6 +18,8 @@ namespace CMGame.Tests
 			Assert.Single(CMApp.playerData.m_MyPlayerCharInfos.GetPlayerCharList());
 			Assert.False(CMApp.playerData.m_bFirstLogin);
 			Assert.Equal("1", NcPlayerPrefs.GetString("m_UserID"));
+			Assert.Equal(BRIVABEX.Model.BelongToUser<BRIVABEX.Model.UserDaily>.FindOneByUserId(1).TaskDaily1, CMApp.playerData.m_MyDailyInfo.TASK_DAILY_1);
+			Assert.True(CMApp.playerData.m_MyDailyInfo.isShowAttend());
 		}
 	
 		[Fact]

@@ -45,7 +45,7 @@ public class CMApp : MonoBehaviour
 		Login();
 	}
 
-	// req_my_id finds or creates the player, req_my_info brings the profile, req_config_info the server's tables
+	// req_my_id finds or creates the player, req_my_info brings the profile, req_config_info the server's tables, req_my_daily today's login and tasks
 	protected void Login()
 	{
 		NetworkManager.inst.req_my_id(playerData.m_LoginBindType, playerData.m_LoginBindVal, (result) =>
@@ -70,8 +70,13 @@ public class CMApp : MonoBehaviour
 				NetworkManager.inst.req_config_info(playerData.m_UserID, playerData.m_ConfigInfo.m_nVersion, (config) =>
 				{
 					playerData.m_ConfigInfo.OnResConfigInfo(RespConfigInfo.Deserialize(config));
-					playerData.SetFirstLogin(false);
-					LoadSceneMain(UIMAIN_PAGE.LOBBY);
+					NetworkManager.inst.req_my_daily(playerData.m_UserID, (daily) =>
+					{
+						RespMyDaily respDaily = RespMyDaily.Deserialize(daily);
+						if (respDaily.IsSuccess()) playerData.m_MyDailyInfo.OnResUserInfo(respDaily.data);
+						playerData.SetFirstLogin(false);
+						LoadSceneMain(UIMAIN_PAGE.LOBBY);
+					});
 				});
 			});
 		});

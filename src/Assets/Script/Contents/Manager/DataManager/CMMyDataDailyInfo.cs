@@ -19,6 +19,17 @@ public class CMMyDataDailyInfo
 		return IS_ATTEND == 0 && LOGIN_COUNTER > 0;
 	}
 
+	public void OnResUserInfo(RespMyDaily._inline_data data)
+	{
+		IS_ATTEND = data.IS_ATTEND;
+		LOGIN_COUNTER = data.LOGIN_COUNTER;
+		ENERGY_TAKE_COUNT = data.ENERGY_TAKE_COUNT;
+		ENERGY_SEND_COUNT = data.ENERGY_SEND_COUNT;
+		TASK_DAILY_1 = data.TASK_DAILY_1;
+		TASK_DAILY_2 = data.TASK_DAILY_2;
+		TASK_DAILY_3 = data.TASK_DAILY_3;
+	}
+
 	public void OnLoadProfile()
 	{
 		IS_ATTEND = NcPlayerPrefs.GetInt("m_MyDailyInfo_IS_ATTEND", IS_ATTEND);
