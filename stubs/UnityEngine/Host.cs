@@ -30,7 +30,7 @@ namespace UnityEngine
 			DestroyPending();
 			foreach (KeyValuePair<float, Object> d in s_TimedDestroy.ToArray())
 				if (d.Key <= Time.time) { s_TimedDestroy.Remove(d); Destroy(d.Value); }
-			MonoBehaviour[] all = Behaviours().OrderBy(b => { DefaultExecutionOrder o = (DefaultExecutionOrder)Attribute.GetCustomAttribute(b.GetType(), typeof(DefaultExecutionOrder)); return o == null ? 0 : o.order; }).ToArray();
+			MonoBehaviour[] all = Behaviours().OrderBy(b => ExecutionOrder(b.GetType())).ToArray();
 			foreach (MonoBehaviour b in all) if (Runs(b) && !b.m_Started) { b.m_Started = true; Call(b, "Start", null); }
 			foreach (MonoBehaviour b in all) if (Runs(b)) Call(b, "FixedUpdate", null);
 			foreach (MonoBehaviour b in all) if (Runs(b)) Call(b, "Update", null);
@@ -47,6 +47,18 @@ namespace UnityEngine
 			}
 			foreach (MonoBehaviour b in all) if (Runs(b)) Call(b, "LateUpdate", null);
 			DestroyPending();
+		}
+		// the script execution order of a type (DefaultExecutionOrder), read once
+		static readonly Dictionary<Type, int> s_ExecutionOrders = new Dictionary<Type, int>();
+		static int ExecutionOrder(Type type)
+		{
+			int order;
+			if (!s_ExecutionOrders.TryGetValue(type, out order))
+			{
+				DefaultExecutionOrder attribute = (DefaultExecutionOrder)Attribute.GetCustomAttribute(type, typeof(DefaultExecutionOrder));
+				s_ExecutionOrders[type] = order = attribute == null ? 0 : attribute.order;
+			}
+			return order;
 		}
 		public static void Frames(int count, float seconds = 1f / 30f) { for (int n = 0; n < count; n++) Frame(seconds); }
 

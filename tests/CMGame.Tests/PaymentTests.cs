@@ -48,22 +48,28 @@ namespace CMGame.Tests
 			Assert.Equal(Saved.Diamonds, CMApp.playerData.m_MyUserInfos.m_nDiamond);
 		}
 
+		// unpaid: the code's failure toast and nothing granted; then paid: granted through req_pay_com
+		static void UnpaidThenPaid(System.Action buy, string orderId)
+		{
+			int total = Saved.Coins + Saved.Diamonds;
+			buy();
+			GameHost.Frames(3);
+			Assert.Contains(PayFail, AndroidJavaObject.toasts);
+			Assert.Equal(total, Saved.Coins + Saved.Diamonds);
+
+			AndroidJavaObject.AnswerNextPayPaid(orderId);
+			buy();
+			GameHost.Frames(3);
+			Assert.True(Saved.Coins + Saved.Diamonds > total);
+		}
+
 		[Fact]
 		public void APackageFailsUnpaidAndIsGrantedPaid()
 		{
 			Lobby();
 			CMUiPanelDialogShopPackage shop = Main.m_DialogShopPackage;
 			shop.ShowPopupDetailInBuyDiaWithPackageIndex(0);
-			int total = Saved.Coins + Saved.Diamonds;
-			shop.OnClickBuy();
-			GameHost.Frames(3);
-			Assert.Contains(PayFail, AndroidJavaObject.toasts);
-			Assert.Equal(total, Saved.Coins + Saved.Diamonds);
-
-			AndroidJavaObject.AnswerNextPayPaid("order-package");
-			shop.OnClickBuy();
-			GameHost.Frames(3);
-			Assert.True(Saved.Coins + Saved.Diamonds > total);
+			UnpaidThenPaid(shop.OnClickBuy, "order-package");
 			Assert.Equal(Saved.Diamonds, CMApp.playerData.m_MyUserInfos.m_nDiamond);
 		}
 
@@ -73,16 +79,7 @@ namespace CMGame.Tests
 			Lobby();
 			CMUiPanelDialogShopPackage shop = Main.m_DialogShopPackage;
 			shop.ShowPopopFlashsale();
-			int total = Saved.Coins + Saved.Diamonds;
-			shop.OnClickBuyFalshsale();
-			GameHost.Frames(3);
-			Assert.Contains(PayFail, AndroidJavaObject.toasts);
-			Assert.Equal(total, Saved.Coins + Saved.Diamonds);
-
-			AndroidJavaObject.AnswerNextPayPaid("order-flash");
-			shop.OnClickBuyFalshsale();
-			GameHost.Frames(3);
-			Assert.True(Saved.Coins + Saved.Diamonds > total);
+			UnpaidThenPaid(shop.OnClickBuyFalshsale, "order-flash");
 			Assert.False(CMApp.playerData.m_MyPlayerShopPackageInfos.CanBuyAnother(CMGameConstant.BuyIDFlashSale));
 		}
 

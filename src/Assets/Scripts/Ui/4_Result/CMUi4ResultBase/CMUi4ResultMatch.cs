@@ -87,12 +87,12 @@ public class CMUi4ResultMatch : MonoBehaviour
         int instCount = 0;
         this.m_ChildRankItemNode = new List<CMUiRankItemNode>();
         NgObject.RemoveAllChildObject(this.m_UIGrid.gameObject, true);
+        List<CMMatchPlayerInfo> rankList = CMApp.playerData.m_MyPlayerMatchInfos.GetMatchPlayerRankList();
         for (int i = 0; i < m_nRankCount; i++)
         {
             GameObject selectedInstObj = NgObject.CreateGameObject(this.m_UIGrid.gameObject, this.m_RankItemNode.gameObject);
             selectedInstObj.SetActive(true);
             CMUiRankItemNode selectedInst = selectedInstObj.GetComponent<CMUiRankItemNode>();
-            List<CMMatchPlayerInfo> rankList = CMApp.playerData.m_MyPlayerMatchInfos.GetMatchPlayerRankList();
             if (i < rankList.Count) selectedInst.SetItem(i + 1, new CMUserScoreInfo { m_UserName = rankList[i].m_UserName });
             selectedInstObj.name = instCount.ToString();
             this.m_ChildRankItemNode.Add(selectedInst);
