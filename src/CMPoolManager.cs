@@ -148,7 +148,7 @@ public class CMPoolManager : MonoBehaviour
 				if (m_PoolObjects[i] == null) // 해당 슬롯에 아직 풀 배열이 생성되지 않았다면
 				{
 					m_PoolObjects[i] = new CMObject[nPoolCount];// 새로운 풀 배열 생성
-					m_nObjectPoolCounts[i] = 1; // 초기 풀 개수 설정
+					m_nObjectPoolCounts[i] = nPoolCount; // 초기 풀 개수 설정
 					m_nObjectPoolLifeCounts[i] = m_nObjectPoolCounts[i]; // 초기 사용 가능 개수 설정
 					for (int n = 0; n < m_nObjectPoolCounts[i]; ++n)
 					{
@@ -238,6 +238,7 @@ public class CMPoolManager : MonoBehaviour
 		if (result == null)
 		{
 			CMLogManager.Error( "pool over - " + m_ObjectPoolOriginal[nPrefabIndex] ); // 풀 부족
+			return null;
 		}
 
 		// 원본 위치, 회전, 크기로 초기화

@@ -186,6 +186,7 @@ public class CMPrefabManager : MonoBehaviour
 		if (m_SoundList[ playClip ] == null )
 		{
             CMLogManager.Error("없는 nEffectSound = " + playClip.name);
+            return;
         }
 
 		AudioSource audio = m_SoundList[playClip] as AudioSource;
@@ -221,6 +222,7 @@ public class CMPrefabManager : MonoBehaviour
 			if (wave == null)
 			{
 				UnityEngine.Debug.LogError("not contain CMMapWaveInfo");
+				continue;
 			}
 			if(wave.m_nUseStartStageLevel < 1)
 			{

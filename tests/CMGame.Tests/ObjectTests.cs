@@ -73,6 +73,63 @@ namespace CMGame.Tests
 		}
 
 		[Fact]
+		public void APooledMonsterThatDiedDiesAgainWithItsDeathAnimation()
+		{
+			GameScene.Playing(GAME_MODE.SINGLE_RANK);
+			CMCharObject monster = CMMapSystem.inst.CreateEnemyObject(new Vector3(5, 2, 0), GameScene.Monster, -1, null);
+			AniRecorder recorder = monster.gameObject.AddComponent<AniRecorder>();
+			monster.AddControl(recorder);
+			monster.CommandDie();
+			GameHost.RunUntil(() => !monster.gameObject.activeSelf);
+
+			CMCharObject again = null;
+			for (int i = 0; i < 10 && again != monster; i++) again = CMMapSystem.inst.CreateEnemyObject(new Vector3(5, -2, 0), GameScene.Monster, -1, null);
+			Assert.Same(monster, again);
+			again.CommandDie();
+			Assert.Equal(2, recorder.m_Dies);
+		}
+
+		class AniRecorder : CMEventBehaviour
+		{
+			public int m_Dies;
+			public override void OnAnimationChange(CMObjectFsm.CHAR_ANI oldAni, CMObjectFsm.CHAR_ANI newAni) { if (newAni == CMObjectFsm.CHAR_ANI.DIE) m_Dies++; }
+		}
+
+		[Fact]
+		public void AnEmptyPoolGivesNothingAndAnUnknownSoundIsNotPlayed()
+		{
+			GameScene.Playing(GAME_MODE.SINGLE_RANK);
+			CMObject prefab = CMPrefabManager.inst.GetCharInfo(GameScene.Monster);
+			int taken = 0;
+			while (taken < 50 && CMPoolManager.inst.GetObjectPool(prefab) != null) taken++;
+			Assert.True(taken < 50);
+
+			CMApp.playerData.m_bOptionMusic = true;
+			CMPrefabManager.inst.PlayEffectSound(new AudioClip());
+		}
+
+		[Fact]
+		public void AMultiShotOfTwoFliesStraightThroughWhatItHits()
+		{
+			GameScene.Playing(GAME_MODE.SINGLE_RANK);
+			CMBulletObject prefab = Player.m_BulletPrefab;
+			Player.m_BulletPrefab = null;
+			float rate;
+			int level = CMApp.playerData.m_MyUserInfos.GetCurrentCharInfo().GetCharLevelWithAttachAttr(CHARATTR_CODE.LEVEL_ATTACK_DAMAGE, out rate);
+			int critical = ((1 - (level - 1)) % 4 + 4) % 4;
+			CMBulletObject bullet = CMGameLevel.gameWeapon.CreatePlayerBullitMulti(Player, prefab, null, critical, 0.5f, 10f);
+			Vector3 from = bullet.transform.position;
+			CMCharObject near = CMMapSystem.inst.CreateEnemyObject(from + new Vector3(2, 0, 0), GameScene.Monster, -1, null);
+			CMCharObject far = CMMapSystem.inst.CreateEnemyObject(from + new Vector3(3.5f, 0, 0), GameScene.Monster, -1, null);
+			float hp = near.GetAdjustedMaxHp();
+			GameHost.Frames(3);
+			Assert.Equal(from.y, bullet.transform.position.y, 3);
+
+			GameHost.RunUntil(() => far.GetHp() < hp, 30);
+			Assert.True(near.GetHp() < hp);
+		}
+
+		[Fact]
 		public void TimersFireAtTheirIntervalsOnScaledTime()
 		{
 			NcRepeatTimer timer = new NcRepeatTimer();
@@ -116,6 +173,7 @@ namespace CMGame.Tests
 			CMMapSystem.inst.CreateMapItemStarPointObject(at, false, 1, 3);
 			CMMapSystem.inst.CreateMapItemKeyObject(at, false, 0, null);
 			CMMapSystem.inst.CreateMapItemEggObject(at, CHAR_CODE.SKW_RED, 1);
+			CMMapSystem.inst.CreateMapItemEggObject(at + new Vector3(6, 0, 0), CHAR_CODE.SKW_GOLD, 3);
 			CMMapSystem.inst.CreateMapItemCharObject(at);
 			GameHost.Frames(10);
 
@@ -124,6 +182,7 @@ namespace CMGame.Tests
 			Assert.Equal(2f, episode.gameIncKeyCount());
 			Assert.Contains(CMMapSystem.inst.GetLiveObjectList(OBJECT_TYPE.CHAR_ALLY), o => ((CMCharObject)o).m_CharCode == CHAR_CODE.SKW_RED);
 			Assert.True(CMUiGameManager.inst.m_spriteItemSlots[0].gameObject.activeSelf);
+			Assert.Equal(3, CMMapSystem.inst.GetLiveObjectList(OBJECT_TYPE.MAPOBJ_ITEM).OfType<CMMapItemEggObject>().Single().GetCharLevel());
 			Assert.Empty(CMMapSystem.inst.GetLiveObjectList(OBJECT_TYPE.MAPOBJ_ITEM).Where(o => (o.transform.position - at).magnitude < 0.1f));
 		}
 

@@ -45,6 +45,15 @@ namespace CMGame.Tests
 		}
 
 		[Fact]
+		public void TheMapsBoundsFollowWhereItsMapRectStands()
+		{
+			GameScene.Game(GAME_MODE.SINGLE_RANK, 1, m => m.GetComponentsInChildren<CMMapStageInfo>(true)[0].GetMapPrefab().transform.Find("MapRect").localPosition = new Vector3(2, 0, 0));
+			GameHost.Frames(3);
+			Assert.Equal(-6f, CMMapLayout.GetScreenWorldRect().x);
+			Assert.Equal(10f, CMMapLayout.GetScreenWorldRect().xMax);
+		}
+
+		[Fact]
 		public void WavesFollowOneAnotherWithTheirMonstersAndMapEvents()
 		{
 			GameScene.Playing(GAME_MODE.SINGLE_RANK);

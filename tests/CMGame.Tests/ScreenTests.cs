@@ -103,6 +103,7 @@ namespace CMGame.Tests
 			item.ItemCount = 2;
 			item.Save();
 			CMApp.playerData.m_MyPlayerItemInfos.ResetPlayerItemCount(SHOPITEM_CODE.TOUCHFLYING, 2);
+			CMApp.playerData.FirstTouchFlying = false;
 			DieInSecondStage();
 			Assert.True(Ui.m_PopupTouchFlying.IsShow());
 
@@ -111,6 +112,10 @@ namespace CMGame.Tests
 
 			Assert.True(Player.IsDashState());
 			Assert.Equal(1, UserItem.FindOneByUserIdAndItemCode(1, (int)SHOPITEM_CODE.TOUCHFLYING).ItemCount);
+			// the revive that the popup's timeout would have offered is called off
+			GameHost.Frames(150);
+			Assert.False(Ui.m_PopupTouchRevive.IsShow());
+			Assert.True(CMApp.IsGamePlaying());
 		}
 
 		[Fact]

@@ -50,8 +50,8 @@ public class CMGameCombo
 
     public void AddKillComboCount()
     {
-        CMUiGameManager.inst.m_TopComboEnd.transform.position = GetTopComboProgressEnd();
         m_nKillComboCount ++;
+        CMUiGameManager.inst.m_TopComboEnd.transform.position = GetTopComboProgressEnd();
 
         switch (CMApp.inst.GetCurrentGameMode())
         {
@@ -91,7 +91,7 @@ public class CMGameCombo
         if (nComboCount < COMBOBAR_KILLBYLEVEL)
             return 1.0f;
 
-        return GetKillComboLevel();
+        return Mathf.Min(COMBOBAR_MAX_LEVEL, (nComboCount / COMBOBAR_KILLBYLEVEL) + 1);
 	}
 
     /////////////////////////
@@ -127,7 +127,7 @@ public class CMGameCombo
 		if (nComboCount < COMBOBAR_KILLBYLEVEL)
 			return 1.0f;
 
-        return GetPointComboLevel();
+        return Mathf.Min(COMBOBAR_MAX_LEVEL, (nComboCount / COMBOBAR_KILLBYLEVEL) + 1);
     }
 
 

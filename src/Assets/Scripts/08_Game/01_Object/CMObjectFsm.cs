@@ -27,6 +27,7 @@ public class CMObjectFsm : MonoBehaviour
 		m_fCreateElapsedTime = 0;
 		m_fLastAttackTime = -999.0f;
 		m_bFixedAllHorizontal = false;
+		m_CurrentAni = CHAR_ANI.IDLE;
 		ChangeObjectState(OBJECT_STATE.READY);
 	}
 

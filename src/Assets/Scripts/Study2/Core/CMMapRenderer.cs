@@ -131,7 +131,7 @@ public class CMMapRenderer : MonoBehaviour
 
 		// Check MinMax
 		Vector3 checkWorldPos	= worldPos;
-		checkWorldPos.y += m_nMoveHeight;
+		checkWorldPos.y += MaskToWorldSize(m_nMoveHeight);
 		if (CMMapLayout.IsInScreenPos(checkWorldPos) == false)	return false;
 		if ((int)IsPixelType(checkWorldPos) >= (int)PIXEL_TYPE.HARD)	return false;
 
@@ -227,12 +227,14 @@ public class CMMapRenderer : MonoBehaviour
 		else if (mapTexture.width == m_MaskTexture.width * 2)
 		{
 			m_nMaskTextureRate	= 2;
-			return NgTexture.CopyTextureHalf(mapTexture, m_MaskTexture);
+			NgTexture.CopyTextureHalf(mapTexture, m_MaskTexture);
+			EraserMaskTexture(eraserTexture, m_MaskTexture);
 		}
 		else if (mapTexture.width == m_MaskTexture.width * 4)
 		{
 			m_nMaskTextureRate	= 4;
-			return NgTexture.CopyTextureQuad(mapTexture, m_MaskTexture);
+			NgTexture.CopyTextureQuad(mapTexture, m_MaskTexture);
+			EraserMaskTexture(eraserTexture, m_MaskTexture);
 		}
 		else
 		{
@@ -648,6 +650,8 @@ public class CMMapRenderer : MonoBehaviour
 			// 끝에 부딛히면 정지
 			else
 			{
+				nextMapPos.x	= cx;
+				nextMapPos.y	= cy;
 				return true;
 			}
 		}

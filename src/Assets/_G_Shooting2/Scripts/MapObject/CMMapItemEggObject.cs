@@ -22,6 +22,7 @@ public class CMMapItemEggObject : CMMapItemObject
 		SetDirect(CHAR_DIR.FORWARD, false);
 		
 		m_CharCode = charCode;
+		m_nCharLevel = nCharLevel;
 		
 		objectFsm.SetFixedAllHorizontal(true);
 		

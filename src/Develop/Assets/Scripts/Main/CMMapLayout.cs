@@ -32,7 +32,7 @@ public class CMMapLayout : MonoBehaviour
     {
         if (m_ScreenWorldRect.width == 0.0f)
         {
-            m_ScreenWorldRect = new UnityEngine.Rect(-m_nScreenHalfWidth, m_nTotalSkyLineCount, m_nScreenHalfWidth, -m_nTotalSkyLineCount);
+            m_ScreenWorldRect = new UnityEngine.Rect(-m_nScreenHalfWidth, m_nTotalSkyLineCount / -2.0f, m_nScreenHalfWidth * 2, m_nTotalSkyLineCount);
         }
         return m_ScreenWorldRect;
     }
@@ -41,7 +41,7 @@ public class CMMapLayout : MonoBehaviour
     {
         if (m_ValidWorldRect.width == 0.0f)
         {
-            m_ValidWorldRect = new UnityEngine.Rect(-m_nScreenHalfWidth, m_nValidSkyLineCount, m_nScreenHalfWidth, -m_nValidSkyLineCount);
+            m_ValidWorldRect = new UnityEngine.Rect(-m_nScreenHalfWidth, m_nValidSkyLineCount / -2.0f, m_nScreenHalfWidth * 2, m_nValidSkyLineCount);
         }
         return m_ValidWorldRect;
     }

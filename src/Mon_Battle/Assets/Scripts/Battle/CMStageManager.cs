@@ -337,19 +337,19 @@ public class CMStageManager : MonoBehaviour
 			this.m_PrevMapAttachNode = this.GetCurrentWaveAttachNode();
 		}
 		bool flag = this.m_nGroupIndex != nGroupNum - 1;
+		if (this.GetCurrentMapGroupList().Count <= nGroupNum - 1)
+		{
+			CMLogManager.Log("없는 nGroupIndex = " + (nGroupNum - 1));
+			return false;
+		}
+		if (this.GetCurrentMapGroupList()[nGroupNum - 1].GetStageInfo(nStageNum - 1) == null)
+		{
+			CMLogManager.Log("없는 nStageIndex = " + (nStageNum - 1));
+			return false;
+		}
 		this.m_nGroupIndex = nGroupNum - 1;
 		this.m_nStageIndex = nStageNum - 1;
 		this.m_nWaveSeqIndex = 0;
-		if (this.GetCurrentMapGroupList().Count <= this.m_nGroupIndex)
-		{
-			CMLogManager.Log("없는 nGroupIndex = " + this.m_nGroupIndex);
-			return false;
-		}
-		if (this.GetCurrentMapGroupList()[this.m_nGroupIndex].GetStageInfo(this.m_nStageIndex) == null)
-		{
-			CMLogManager.Log("없는 nStageIndex = " + this.m_nStageIndex);
-			return false;
-		}
 		this.m_PrevStageInfo = this.m_CurrentStageInfo;
 		this.m_CurrentStageInfo = this.GetCurrentMapGroupList()[this.m_nGroupIndex].GetStageInfo(this.m_nStageIndex);
 		if (this.m_CurrentStageInfo.FirstRun)

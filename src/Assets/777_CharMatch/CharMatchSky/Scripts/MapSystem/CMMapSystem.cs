@@ -150,6 +150,7 @@ public static CMMapSystem inst;
 
     public void ChangeMapSystem(GameObject mapPrefab, float fChangeTime)
     {
+        if (m_instOldMap != null) { DestroyObject(m_instOldMap); }
         m_instOldMap = m_instMap;
         CreateMap(mapPrefab, false);
         m_OverlapTimer.SetRelTimer(fChangeTime);
@@ -209,7 +210,7 @@ public static CMMapSystem inst;
         //MapRect
         GameObject goMapRect = m_instMap.transform.FindChild("MapRect").gameObject;
         Transform tMapRect = goMapRect.transform;
-        Rect validWorldRect = new Rect(-(tMapRect.lossyScale.x / 2.0f + tMapRect.position.x), -(tMapRect.lossyScale.y / 2.0f - tMapRect.position.y), tMapRect.lossyScale.x, tMapRect.lossyScale.y);
+        Rect validWorldRect = new Rect(tMapRect.position.x - tMapRect.lossyScale.x / 2.0f, -(tMapRect.lossyScale.y / 2.0f - tMapRect.position.y), tMapRect.lossyScale.x, tMapRect.lossyScale.y);
         Debug.Log("m_WorldValidRect = " + validWorldRect);
 
         DestroyImmediate(goMapRect);

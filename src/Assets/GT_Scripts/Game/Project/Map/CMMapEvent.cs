@@ -288,7 +288,7 @@ public class CMMapEvent : MonoBehaviour
 					m_CurveCurrentEaseType = m_CurveEaseTypes[ Random.Range( 0, m_CurveEaseTypes.Length ) ];
 				}
 			}
-			fMoveRatio = ( CMGameTimer.GetGameTime() - m_fCurveStartTime ) / GetCurveIntervalTime();
+			fMoveRatio = 0f;
 		}
 
 		Vector3 temp = m_CurveEndPos;

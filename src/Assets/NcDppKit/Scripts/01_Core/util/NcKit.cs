@@ -103,7 +103,7 @@ public class SmoothFollowSide : MonoBehaviour
 	public void SetTargetObj(GameObject target, bool bApplySmooth)
 	{
 		m_Target = target;
-		if (!bApplySmooth && target != null) Follow(1.0f);
+		if (!bApplySmooth && target != null) Follow(1.0f, float.MaxValue);
 	}
 
 	public void SetSpringRect(Rect rectMax, Rect rectMin, bool bApplySmooth)
@@ -113,7 +113,7 @@ public class SmoothFollowSide : MonoBehaviour
 		m_bRect = true;
 	}
 
-	protected void Follow(float fRate)
+	protected void Follow(float fRate, float fMaxDist)
 	{
 		Vector3 pos = transform.position;
 		Vector3 target = m_Target.transform.position;
@@ -123,12 +123,12 @@ public class SmoothFollowSide : MonoBehaviour
 			target.x = Mathf.Clamp(target.x, m_RectMax.xMin, m_RectMax.xMax);
 			target.y = Mathf.Clamp(target.y, m_RectMax.yMin, m_RectMax.yMax);
 		}
-		transform.position = Vector3.MoveTowards(pos, Vector3.Lerp(pos, target, fRate), maxSmoothSpeed);
+		transform.position = Vector3.MoveTowards(pos, Vector3.Lerp(pos, target, fRate), fMaxDist);
 	}
 
 	void LateUpdate()
 	{
-		if (m_Target != null) Follow(Mathf.Clamp01(Time.deltaTime * damping));
+		if (m_Target != null) Follow(Mathf.Clamp01(Time.deltaTime * damping), maxSmoothSpeed * Time.deltaTime);
 	}
 }
 

@@ -856,6 +856,7 @@ public class CMGameSystem : MonoBehaviour
 		CMMapSystem.inst.GetPlayerObject().CommandItemBoosterDist(30f);
         SetSystemSpeed(0.5f, 1f, null);
 		CancelInvoke ("OnEndGame");
+		CancelInvoke ("TouchFlyingToRevive");
 	}
 	
 	public void DoFreeRevive(gEnum.CHAR_CODE charCode)

@@ -164,7 +164,7 @@ public class CMGameWeapon
 			bulletObject.InitBulletObject( playerObj,
 											fBulletShot * nSideNumber,
 											fBullitShotDist * ( i - ( nLoopCount / 2f ) + 0.5f ),
-											fBullitMultiShotAngle * ( i - ( nBulletCount / 2f ) + 0.5f )  );
+											fBullitMultiShotAngle * ( i - ( nLoopCount / 2f ) + 0.5f )  );
 		}
 		
 		return bulletObject;
