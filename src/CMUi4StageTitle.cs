@@ -115,13 +115,16 @@ public class CMUi4StageTitle : MonoBehaviour {
 		}
 
 		//クリア距離を取得
-		m_stage_distance = STAGE_DISTANCE[m_nGroupNum, m_nStageNum];
+		if(!m_bEndlessMode)
+			m_stage_distance = STAGE_DISTANCE[m_nGroupNum, m_nStageNum];
 
 		PlayTitle();
 	}
 
 	public void ShowPercent()
 	{
+		if(m_bEndlessMode)
+			return;
 		gameObject.SetActive(true);
 
 		m_StageTitle.SetActive(false);

@@ -16,6 +16,7 @@ public class UILabel : UIWidget
 {
 	public string text = "";
 	public int fontSize = 16;
+	public NGUIText.Alignment alignment;
 }
 
 public class UISprite : UIWidget

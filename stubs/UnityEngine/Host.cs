@@ -36,13 +36,15 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in all) if (Runs(b)) Call(b, "Update", null);
 			foreach (MonoBehaviour b in all)
 			{
-				if (b.m_Destroyed || !b.gameObject.activeInHierarchy) continue;
+				// as in Unity, invokes go on while the object is inactive; coroutines do not
+				if (b.m_Destroyed) continue;
 				foreach (Invoked i in b.m_Invokes.ToArray())
 				{
 					if (i.m_Time > Time.time || !b.m_Invokes.Contains(i)) continue;
 					if (i.m_Repeat < 0) b.m_Invokes.Remove(i); else i.m_Time += Math.Max(i.m_Repeat, 0.0001f);
 					Call(b, i.m_Name, null);
 				}
+				if (!b.gameObject.activeInHierarchy) continue;
 				foreach (Routine r in b.m_Routines.ToArray()) if (r.Ready()) r.Step();
 			}
 			foreach (MonoBehaviour b in all) if (Runs(b)) Call(b, "LateUpdate", null);

@@ -170,12 +170,12 @@ namespace CMGame.Tests
 		}
 
 		// the game scene (4_Game) as CMApp.LoadGame leaves it: stage tree, prefabs, screens and CMGameMain; then its first frames
-		public static CMGameMain Game(GAME_MODE mode, int nStageNum = 1, Action<CMStageManager> stageTree = null)
+		public static CMGameMain Game(GAME_MODE mode, int nStageNum = 1, Action<CMStageManager> stageTree = null, int nGroupNum = 1)
 		{
 			CMApp app = CMApp.inst;
 			CMApp.playerData.SkipAllTutorial();
 			app.SetGameMode(mode);
-			app.LoadGame(true, 1, nStageNum);
+			app.LoadGame(true, nGroupNum, nStageNum);
 			CMGameMain main = Wired<CMGameMain>("CMGameMain");
 			Data();
 			Prefabs();
@@ -187,8 +187,11 @@ namespace CMGame.Tests
 				m.m_BackgroundMusicRoot = Child(m.transform, "music");
 				m.m_BackgroundMusicSource = m.m_BackgroundMusicRoot.AddComponent<AudioSource>();
 				for (int i = 0; i < 4; i++) m.m_GroupLists[i] = Child(m.transform, ((GAME_MODE)i).ToString()).transform;
-				CMMapGroupInfo group = Child(m.m_GroupLists[(int)mode], "1").AddComponent<CMMapGroupInfo>();
-				for (int s = 1; s <= StageCount; s++) Stage(group.transform, s.ToString());
+				for (int g = 1; g <= nGroupNum; g++)
+				{
+					CMMapGroupInfo group = Child(m.m_GroupLists[(int)mode], g.ToString()).AddComponent<CMMapGroupInfo>();
+					for (int s = 1; s <= StageCount; s++) Stage(group.transform, s.ToString());
+				}
 				if (stageTree != null) stageTree(m);
 			});
 			Wired<CMUiGameManager>("CMUiGameManager", ui =>

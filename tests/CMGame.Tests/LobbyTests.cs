@@ -84,6 +84,13 @@ namespace CMGame.Tests
 			Assert.True(Main.m_DialogShopDia.gameObject.activeSelf);
 			int energy = Saved.Energys;
 
+			// the device counts diamonds that the server does not have: the server refuses, and no success is shown
+			Me.profileSaveDiamond(100, true);
+			Click(Main.m_DialogShopWing, "OnClickItem", "0");
+			Answer(true);
+			Assert.Equal(energy, Saved.Energys);
+			Assert.False(Main.m_PopupMsgBox.gameObject.activeSelf);
+
 			Rich(0, 100);
 			Click(Main.m_DialogShopWing, "OnClickItem", "0");
 			Answer(true);

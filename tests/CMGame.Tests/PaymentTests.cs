@@ -46,6 +46,12 @@ namespace CMGame.Tests
 			BuyDiamonds();
 			Assert.True(Saved.Diamonds > diamonds);
 			Assert.Equal(Saved.Diamonds, CMApp.playerData.m_MyUserInfos.m_nDiamond);
+
+			// paid, but the server does not grant them: the player is told
+			CMDatabaseManager.Instance.Conn.Delete(ConfigShopDia.FindOneByDiaId(1));
+			AndroidJavaObject.AnswerNextPayPaid("order-lost");
+			BuyDiamonds();
+			Assert.Equal(PayFail, Main.m_PopupMsgBox.m_LabelMsg.text);
 		}
 
 		// unpaid: the code's failure toast and nothing granted; then paid: granted through req_pay_com

@@ -45,6 +45,16 @@ namespace CMGame.Tests
 		}
 
 		[Fact]
+		public void TheFourthEpisodeRunsEndlesslyUnderItsOwnTitle()
+		{
+			GameScene.Game(GAME_MODE.SINGLE_RANK, 1, null, 4);
+			GameHost.RunUntil(() => CMGameSystem.inst != null && CMGameSystem.inst.m_StageState == CMGameSystem.STAGE_STATE_TYPE.WAVE_START, 600);
+			GameHost.Frames(60);
+			Assert.Equal("Stage 1", CMUiGameManager.inst.m_StageTitle.m_StageTitleLabel.text);
+			Assert.True(CMApp.IsGamePlaying());
+		}
+
+		[Fact]
 		public void TheMapsBoundsFollowWhereItsMapRectStands()
 		{
 			GameScene.Game(GAME_MODE.SINGLE_RANK, 1, m => m.GetComponentsInChildren<CMMapStageInfo>(true)[0].GetMapPrefab().transform.Find("MapRect").localPosition = new Vector3(2, 0, 0));

@@ -151,6 +151,14 @@ namespace CMGame.Tests
 			Assert.True(CMMapSystem.inst.IsLiveInputChar());
 			Assert.Equal(diamonds, CMApp.playerData.m_MyUserInfos.m_nDiamond);
 
+			// revived at once, before the popup's pause: the run goes on unpaused
+			Player.CommandDie();
+			GameHost.RunUntil(() => Ui.m_PopupTouchRevive.IsShow(), 600);
+			CMApp.playerData.SetMainTutorialID(TUTORIAL_ID.OVER);
+			Ui.m_PopupTouchRevive.OnClickDia();
+			GameHost.Frames(30);
+			Assert.False(Ui.IsPauseGame());
+
 			Player.CommandDie();
 			GameHost.RunUntil(() => Ui.m_PopupTouchRevive.IsShow(), 600);
 			Ui.m_PopupTouchRevive.OnClickEnd();

@@ -145,7 +145,7 @@ public class CMUiWingsGridNode : MonoBehaviour {
             if (m_buyCharInfo == null)
             {
                 commonWings = CMGameData.inst.m_PlayerWingsList.GetDataInfo(m_wingsCode);
-                m_DescWings_level.SetTextLine(nOffset + m_nWingsIndex, "[ff7700]" + ((int)commonWings.GetBuffWingsCoolTime(1)).ToString() + "[-]");
+                m_DescWings_level.SetTextLine(nOffset + m_nWingsIndex, "1");
                 m_DescWings_Value.SetTextLine(m_wingsType == gEnum.WINGS_TYPE.ATTACK ? 0 : 1, ((int)commonWings.GetBuffWingsCoolTime(1)).ToString());
             }
             else

@@ -93,7 +93,7 @@ public class CMLocalizationText : MonoBehaviour
 							continue;
 						}
 
-						if (i != 0)
+						if (strText != string.Empty)
 						{
 							strText += "\n";
 						}

@@ -28,7 +28,7 @@ public class NGUIExpansion
 		{
 			if((count-maxItemNumber-MyYPos) <= 0)
 			{
-				SpringPanel.Begin(parent, new Vector3(0, toPosition*gridHeight, 0), strength);
+				SpringPanel.Begin(parent, new Vector3(0, startHeight+toPosition*gridHeight, 0), strength);
 			}
 		}
 		else

@@ -72,6 +72,8 @@ public class CMUiFriendsItemNode : MonoBehaviour
 		
 		if( this == m_Selected ) 
 		{
+			this.m_SelectedS.gameObject.SetActive( false );
+			m_Selected = null;
 			m_ParentComs.setDeleteButtonEnable( false );
 		}
 		else

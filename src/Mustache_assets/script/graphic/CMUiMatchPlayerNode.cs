@@ -81,7 +81,7 @@ public class CMUiMatchPlayerNode : MonoBehaviour
 			}
 		}
 		
-		for( ; nSlotIndex > 0; --nSlotIndex )
+		for( ; nSlotIndex >= 0; --nSlotIndex )
 		{
 			m_WingsSprites[ nSlotIndex ].gameObject.SetActive(false);
 		}

@@ -102,6 +102,8 @@ public class CMUiObjectIcon : MonoBehaviour
 	//------------------------------------------------------------------------------
 	void DestroyIcon()
 	{
+		m_SpriteIcon.color	= Color.white;
+		m_PlayeyState		= CMMatchPlayerInfo.PLAYER_STATE.NONE;
 		CMUiObjectManager.inst.DeleteIcon( this );
 	}
 	
@@ -115,6 +117,7 @@ public class CMUiObjectIcon : MonoBehaviour
 		
 		if( m_bShowState )
 		{
+			CancelInvoke( "OnHideEnd" );
 			m_SpriteIcon.gameObject.SetActive( bShow );
 			m_SpriteBack.gameObject.SetActive( ICON_TYPE.PLAYER == m_IconType ? false : bShow );
 			m_SliderHp.gameObject.SetActive( ICON_TYPE.PLAYER == m_IconType ? bShow : false );

@@ -74,7 +74,7 @@ public class CMUiPanelPopupRoulette : CMUiPanelBehaviour
 
     protected void OnClickStart(GameObject clickItem)
     {
-        CMApp.playerData.m_MyUserInfos.profileSaveKey(CMApp.playerData.m_MyUserInfos.m_nKey - 1);
+        CMApp.playerData.m_MyUserInfos.profileSaveKey(CMApp.playerData.m_MyUserInfos.m_nKey - m_nKeyCost);
 
         m_MissionId = CMApp.playerData.m_MyPlayerMissionInfos.GetMssionID(CMConfigInfo.TASK_TYPE.KEY);
 		NetworkManager.inst.req_turntable(CMApp.playerData.m_UserID, m_MissionId, result =>
@@ -85,6 +85,7 @@ public class CMUiPanelPopupRoulette : CMUiPanelBehaviour
             int[] realcount = new int[] { 100, 5, 100, 10000, 200, 5000, 500, 1, 1000, 1 };
 
             m_Result = ROULETTE_ITEM.NONE;
+            m_TurntableResult = null;
 			if (result != null)
 			{
 				m_TurntableResult = RespTurntable.Deserialize(result);

@@ -59,6 +59,7 @@ public class CMUiPanelPopupWaitBox : CMUiPanelBehaviour
         m_LocalLabelMsg.text = msg;
 
         m_MsgTxt = msg;
+        if (m_WaitingTimer != null) m_WaitingTimer.Dispose();
         m_WaitingTimer = new System.Threading.Timer((state) =>
         {
             m_nWaitDotCount++;

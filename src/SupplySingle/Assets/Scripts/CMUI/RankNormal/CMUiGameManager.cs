@@ -136,6 +136,7 @@ public class CMUiGameManager : MonoBehaviour
 		{
         if (CMApp.playerData.m_bOptionMusic && !this.m_HelpSound.isPlaying)
         {
+            this.m_HelpSound.enabled = true;
             this.m_HelpSound.Play();
         }
 		}

@@ -74,8 +74,8 @@ public class CMUiPanelDialogShopWing : CMUiPanelBehaviour
 						CMApp.playerData.m_MyUserInfos.m_LastTimeStamp = resp_result.data.LAST_TIME;
 						
 						CMApp.inst.SaveProfile();
+                        CMUiMainManager.inst.ShowMsgBoxConfirm(CMLocalManager.inst.GetLocalText(CMLocalManager.TEXT_ID.MSG_BUY_OK));
                     }
-                    CMUiMainManager.inst.ShowMsgBoxConfirm(CMLocalManager.inst.GetLocalText(CMLocalManager.TEXT_ID.MSG_BUY_OK));
                 }
             });
 		}

@@ -11,10 +11,10 @@ public class CMUi3Loading : MonoBehaviour
 	//----------------------------------------------------------------------
 	void Start()
 	{
-		if (m_Tips != null) m_Tips.SetTextLine(Random.Range(0, m_Tips.GetTextLineCount() - 1));
+		if (m_Tips != null) m_Tips.SetTextLine(Random.Range(0, m_Tips.GetTextLineCount()));
 		if (m_info != null) 
 		{
-			int rand_info = Random.Range(0, 1);
+			int rand_info = Random.Range(0, m_info.Length);
 			if (m_info[rand_info] != null) m_info[rand_info].SetActive(false);
 		}
 

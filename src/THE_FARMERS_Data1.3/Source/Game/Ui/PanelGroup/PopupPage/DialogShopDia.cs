@@ -64,7 +64,8 @@ public class CMUiPanelDialogShopDia : CMUiPanelBehaviour
 
 	private void DoBuyDiamond()
 	{
-		CMGameConstant.PayPoint point = PayPointIdByIndex(m_nSelectIndex);
+		int nSelectIndex = m_nSelectIndex;
+		CMGameConstant.PayPoint point = PayPointIdByIndex(nSelectIndex);
 		if(point == null)
 		{
 			return;
@@ -75,7 +76,7 @@ public class CMUiPanelDialogShopDia : CMUiPanelBehaviour
 				int cost = CMPlatformHelper.GetCostOrg();
 				NetworkManager.inst.req_pay_com(CMApp.playerData.m_UserID
 				        				, 1
-				        				, m_nSelectIndex + 1
+				        				, nSelectIndex + 1
 				        				, point.Money
 				        				, resp.OrderId ?? string.Empty
 				        				, cost
@@ -89,8 +90,10 @@ public class CMUiPanelDialogShopDia : CMUiPanelBehaviour
 						{
 							CMApp.playerData.m_MyUserInfos.profileSaveDiamond(packetResult.data.COUNT_DIA, true);
 							CMUiMainManager.inst.ShowMsgBoxConfirm(CMLocalManager.inst.GetLocalText(CMLocalManager.TEXT_ID.MSG_CHARGE_OK));
+							return;
 						}
 					}
+					CMUiMainManager.inst.ShowMsgBoxConfirm(CMLocalManager.inst.GetLocalText(CMLocalManager.TEXT_ID.PAY_FAIL));
 				});
 			}
 		};

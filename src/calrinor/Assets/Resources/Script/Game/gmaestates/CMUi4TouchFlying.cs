@@ -140,7 +140,7 @@ public class CMUi4TouchFlying : MonoBehaviour
         {
             if (!(CMUiGameManager.inst.IsPauseGame()))	m_fTimeLeft -= RealTime.deltaTime;
             if (m_fTimeLeft < 0)	HideResult();
-            m_countDown.value = m_fTimeLeft/m_fTimeout -0.05f;
+            else m_countDown.value = m_fTimeLeft/m_fTimeout -0.05f;
         }
     }
 

@@ -45,6 +45,7 @@ public class CMUi4TouchRevive : MonoBehaviour
     public void HideResult()
     {
         if (!gameObject.activeSelf) return;
+        CancelInvoke ("PauseGame");
         gameObject.SetActive(false);
         CMMapSystem.inst.SetMapBright(true);
         CMUiGameManager.inst.SetPauseGame (false, false);

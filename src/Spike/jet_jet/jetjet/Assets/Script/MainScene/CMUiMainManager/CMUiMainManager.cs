@@ -116,11 +116,11 @@ public class CMUiMainManager : MonoBehaviour
 		string sFilePath;
 		if( Application.isEditor )
 		{
-			sFilePath = NgFile.CombinePath( "MainSShot", System.DateTime.Now.ToString("yyyyddMM_hhmmss")+".png");
+			sFilePath = NgFile.CombinePath( "MainSShot", System.DateTime.Now.ToString("yyyyddMM_HHmmss")+".png");
 		}
 		else
 		{
-			sFilePath = NgFile.CombinePath( "../MainSShot", System.DateTime.Now.ToString("yyyyddMM_hhmmss")+".png");
+			sFilePath = NgFile.CombinePath( "../MainSShot", System.DateTime.Now.ToString("yyyyddMM_HHmmss")+".png");
 		}
 
 		if ( !System.IO.Directory.Exists( sPathFull ) )

@@ -118,11 +118,16 @@ public class CMUiPanelPopupMsgBox : CMUiPanelBehaviour
 
 	protected Component m_TargetCom;
 	protected string m_FuncName;
+	protected int m_nFontSize = -1;	// the label's own size and alignment, for the ordinary boxes
+	protected NGUIText.Alignment m_Alignment;
 
 	protected void ShowMsgBox(string msg, Component targetCom, string funcName, bool bConfirm, bool bGo)
 	{
 		m_TargetCom = targetCom;
 		m_FuncName = funcName;
+		if (m_nFontSize < 0) { m_nFontSize = m_LabelMsg.fontSize; m_Alignment = m_LabelMsg.alignment; }
+		m_LabelMsg.fontSize = m_nFontSize;
+		m_LabelMsg.alignment = m_Alignment;
 		m_LabelMsg.text = msg;
 		if (m_ButtonConfirm != null) m_ButtonConfirm.SetActive(bConfirm);
 		if (m_ButtonOk != null) m_ButtonOk.SetActive(!bConfirm && !bGo);
@@ -138,6 +143,7 @@ public class CMUiPanelPopupMsgBox : CMUiPanelBehaviour
 	{
 		ShowMsgBox(prefixColor + msg, targetCom, funcName, true, false);
 		m_LabelMsg.fontSize = fontSize;
+		m_LabelMsg.alignment = alignment;
 	}
 	public void ShowMsgBoxOkCancel(string msg, Component targetCom, string funcName) { ShowMsgBox(msg, targetCom, funcName, false, false); }
 	public void ShowMsgBoxGoCancel(string msg, Component targetCom, string funcName) { ShowMsgBox(msg, targetCom, funcName, false, true); }

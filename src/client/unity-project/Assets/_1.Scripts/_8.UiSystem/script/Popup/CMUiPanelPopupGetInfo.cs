@@ -63,6 +63,7 @@ public class CMUiPanelPopupGetInfo : CMUiPanelBehaviour
 		m_LocalTextDesc2.gameObject.SetActive(true);
 		if (m_IconAttack != null) m_IconAttack.SetActive(false);
 		if (m_IconBuff != null)   m_IconBuff.SetActive(false);
+		m_spriteWings.gameObject.SetActive(false);
 
 		if(m_LocalTextDescEgg != null)
 			m_LocalTextDescEgg.gameObject.SetActive(false);
