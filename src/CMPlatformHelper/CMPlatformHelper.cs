@@ -20,7 +20,7 @@ public class CMPlatformHelper : MonoBehaviour
 	public static AndroidJavaObject GetCurrentActivity()
 	{
 		CreateReceiver();
-		if (m_CurrentActivity == null) m_CurrentActivity = new AndroidJavaObject(RECEIVER_NAME);
+		if (m_CurrentActivity == null) m_CurrentActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
 		return m_CurrentActivity;
 	}
 
@@ -44,8 +44,7 @@ public class CMPlatformHelper : MonoBehaviour
 	// this is the Android build: there is no iOS store to ask, its answer is a failure
 	public static void ios_Pay(string pointId)
 	{
-		CreateReceiver();
-		AndroidJavaObject.UnitySendMessage(RECEIVER_NAME, "IOSPayCallBack", CMPayResponse.PAY_RESULT_FAILED + ",");
+		IOSPayManager.PayCallBack(CMPayResponse.PAY_RESULT_FAILED, string.Empty);
 	}
 
 	// the activity's answer to doPay: "reqId,resultCode,orderId"

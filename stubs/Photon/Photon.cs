@@ -15,7 +15,8 @@ namespace ExitGames.Client.Photon
 	public enum ConnectionProtocol : byte { Udp, Tcp }
 	public enum DebugLevel : byte { OFF, ERROR, WARNING, INFO, ALL }
 	public enum PeerStateValue : byte { Disconnected, Connecting, InitializingApplication, Connected, Disconnecting }
-	public enum StatusCode { Connect = 1024, Disconnect = 1025, Exception = 1026, EncryptionEstablished = 1048, EncryptionFailedToEstablish = 1049 }
+	public enum StatusCode { Connect = 1024, Disconnect = 1025, Exception = 1026, EncryptionEstablished = 1048, EncryptionFailedToEstablish = 1049,
+		QueueOutgoingReliableWarning, QueueOutgoingUnreliableWarning, QueueOutgoingAcksWarning, QueueIncomingReliableWarning, QueueIncomingUnreliableWarning, QueueSentWarning }
 
 	public class OperationResponse
 	{

@@ -276,10 +276,12 @@ namespace UnityEngine
 	}
 
 	/// <summary>The device's native activity, as the game reaches it. Billing is not rebuilt: doPay
-	/// answers unpaid, a frame later, through UnitySendMessage as the device would. Only a test's own
-	/// call to AnswerNextPayPaid makes the next doPay answer paid.</summary>
+	/// answers unpaid, a frame later, through UnitySendMessage to the game's receiver (CMPlatformHelper,
+	/// the name the game's Android plugin sends to) as the device would. Only a test's own call to
+	/// AnswerNextPayPaid makes the next doPay answer paid.</summary>
 	public class AndroidJavaObject
 	{
+		const string RECEIVER = "CMPlatformHelper";
 		public const int PAY_UNPAID = 2, PAY_PAID = 1;
 		static string s_PaidOrderId;
 		public readonly string className;
@@ -305,11 +307,11 @@ namespace UnityEngine
 			int result = s_PaidOrderId != null ? PAY_PAID : PAY_UNPAID;
 			string order = s_PaidOrderId ?? "";
 			s_PaidOrderId = null;
-			UnitySendMessage(className, "PayCallBack", a[1] + "," + result + "," + order);
+			UnitySendMessage(RECEIVER, "PayCallBack", a[1] + "," + result + "," + order);
 		}
 
 		/// <summary>How native code reaches the game: the named object's method gets the message on the next frame.</summary>
-		public static void UnitySendMessage(string objectName, string methodName, string message)
+		internal static void UnitySendMessage(string objectName, string methodName, string message)
 		{
 			GameObject carrier = new GameObject("UnitySendMessage");
 			carrier.AddComponent<NativeMessage>().Set(objectName, methodName, message);
@@ -326,5 +328,12 @@ namespace UnityEngine
 				Destroy(gameObject);
 			}
 		}
+	}
+
+	/// <summary>A Java class of the device: UnityPlayer.currentActivity is the game's running activity.</summary>
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className) { }
+		public T GetStatic<T>(string fieldName) where T : AndroidJavaObject { return (T)new AndroidJavaObject(className + "." + fieldName); }
 	}
 }

@@ -146,6 +146,13 @@ namespace CMGame.Tests
 			Assert.Equal(Saved.Coins.ToString("n0"), Main.m_MainTop.m_MoneyLabel.text);
 			Assert.Equal(Saved.Diamonds.ToString("n0"), Main.m_MainTop.m_DiaLabel.text);
 			Assert.Equal(Me.m_nEnergyCount / 5f, Main.m_MainTop.m_WingCountSlider.value);
+
+			// back after 31 and a half minutes with one energy: two have come back, the next in 13 and a half minutes
+			Me.profileSaveEnergy(1, true);
+			Me.m_EnergyStartTime = System.DateTime.Now.AddMinutes(-31.5);
+			GameHost.Frames(1);
+			Assert.Equal(3, Me.m_nEnergyCount);
+			Assert.StartsWith("13:", Main.m_MainTop.m_WingMaxLabel.text);
 		}
 
 		[Fact]
@@ -285,6 +292,8 @@ namespace CMGame.Tests
 			GameHost.Frames(2);
 
 			Assert.NotNull(UserWing.FindOneByUserIdAndWingCode(1, recipe.MixCode));
+			Assert.Null(UserWing.FindOneByUserIdAndWingCode(1, (int)CHAR_CODE.SKW_YELLOW));
+			Assert.Null(UserWing.FindOneByUserIdAndWingCode(1, (int)CHAR_CODE.SKH_STARS));
 			Assert.Equal(Saved.Diamonds, Me.m_nDiamond);
 			Assert.True(mix.m_PanelPopupGetInfoWings.gameObject.activeSelf);
 		}

@@ -91,6 +91,20 @@ namespace CMGame.Tests
 		}
 
 		[Fact]
+		public void APlayerPutBeforeAnotherRecordsTheSlotItTakes()
+		{
+			CMMyDataMatchModeInfos roster = new CMMyDataMatchModeInfos();
+			foreach (int[] slotAndActor in new[] { new[] { 0, 9 }, new[] { 1, 2 }, new[] { 1, 5 } })
+			{
+				CMMatchPlayerInfo info = new CMMatchPlayerInfo();
+				info.SetUserInfo(slotAndActor[1], false, "actor" + slotAndActor[1], 0, 0, 0);
+				roster.PlayerAdd(slotAndActor[0], info);
+			}
+			for (int slot = 0; slot < 3; slot++) Assert.Equal(slot, roster.PlayerGetBySlotIndex(slot).m_nSlotIndex);
+			Assert.Equal(0, roster.PlayerGetByCloudActorId(5).m_nSlotIndex);
+		}
+
+		[Fact]
 		public void LoadingAndReadyReportsReachTheRoster()
 		{
 			OtherDevice other = new OtherDevice();
@@ -122,6 +136,10 @@ namespace CMGame.Tests
 			Assert.Equal("bob", bob.m_UserName);
 			Assert.Equal(120f, Roster.PlayerGetByUserName("bob").GetPlayerMapPos().x);
 			Assert.Equal(CMNetServerPlayer.PLAYER_COMMAND.SKILL, bob.GetLastCommand());
+
+			// a queue warning from the peer leaves the session in its room
+			m_Cloud.m_GameServerConnect.OnStatusChanged(ExitGames.Client.Photon.StatusCode.QueueOutgoingReliableWarning);
+			Assert.True(m_Cloud.m_GameServerConnect.IsInRoom());
 
 			typeof(CMNetServerConnect).GetMethod("ServerDisconnect", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(other.session, null);
 			GameHost.Frames(3);

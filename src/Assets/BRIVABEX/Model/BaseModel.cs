@@ -44,6 +44,10 @@ namespace BRIVABEX.Model {
 			Conn.RunInTransaction (action);
 		}
 
+		public void Delete () {
+			Conn.Delete (this);
+		}
+
 		public void Save () {
 			if (Id == null) {
 				Conn.Insert (this);

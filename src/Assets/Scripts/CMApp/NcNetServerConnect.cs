@@ -55,6 +55,9 @@ public class NcNetServerConnect : MonoBehaviour, IPhotonPeerListener
 				OnStatusChangedDisconnect(prevState);
 				break;
 			case StatusCode.EncryptionEstablished:
+			// the queues' warnings: the connection lives on
+			case StatusCode.QueueOutgoingReliableWarning: case StatusCode.QueueOutgoingUnreliableWarning: case StatusCode.QueueOutgoingAcksWarning:
+			case StatusCode.QueueIncomingReliableWarning: case StatusCode.QueueIncomingUnreliableWarning: case StatusCode.QueueSentWarning:
 				break;
 			default:
 				m_State = ClientState.Disconnected;
@@ -66,7 +69,7 @@ public class NcNetServerConnect : MonoBehaviour, IPhotonPeerListener
 	public void OnOperationResponse(OperationResponse operationResponse)
 	{
 		int nActorNr = operationResponse[LiteOpKey.ActorNr] == null ? 0 : (int)operationResponse[LiteOpKey.ActorNr];
-		if (operationResponse.OperationCode == LiteOpCode.Join)
+		if (operationResponse.OperationCode == LiteOpCode.Join && operationResponse.ReturnCode == 0)
 		{
 			m_State = ClientState.InRoom;
 			OnOpResponseRoomJoin(operationResponse, nActorNr);

@@ -130,10 +130,12 @@ namespace BRIVABEX
             AddWing(user, configShopWing.WingCode, 0, CMGameConstant.AcqType.AcqTypeBuy);
         }
 
-        // the S-class wing mixed from an A-class attack and buff wing
+        // the S-class wing mixed from an A-class attack and buff wing, which it takes the place of
         public void AddUserMixWing(User user, ConfigShopSwingsMix configMix, UserWing attackWing, UserWing buffWing)
         {
             PayDiamonds(user, configMix.Cost);
+            attackWing.Delete();
+            buffWing.Delete();
             AddWing(user, configMix.MixCode, 0, CMGameConstant.AcqType.AcqTypeBuy);
         }
 

@@ -114,6 +114,7 @@ public partial class CMDatabaseManager : MonoBehaviour
 			{
 				Debug.LogError("open database error: " + DBFile);
 				Debug.LogException(e);
+				if (Conn != null) Conn.Close();
 				File.Copy(DBFile, DBFile + ".bak", true);
 				File.Delete(DBFile);
 				CreateNewDB();

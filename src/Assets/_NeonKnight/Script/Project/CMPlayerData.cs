@@ -340,6 +340,7 @@ public class CMPlayerData : MonoBehaviour
 
             // 옵션
             optionSetMusic(NcPlayerPrefs.GetBool("m_bOptionMusic", true));
+            m_bOptionPush = NcPlayerPrefs.GetBool("m_bOptionPush", true);
 
             m_bFirstLogin = NcPlayerPrefs.GetBool("m_bFirstLogin", true);
             m_bFirstTouchFlying = NcPlayerPrefs.GetBool("m_bFirstTouchFlying", true);
@@ -540,14 +541,16 @@ public class CMPlayerData : MonoBehaviour
         TimeSpan ts = DateTime.Now - m_MyUserInfos.m_EnergyStartTime;
         if (900 < ts.TotalSeconds)
         {
-            m_MyUserInfos.m_EnergyStartTime = DateTime.Now;
-            m_MyUserInfos.profileSaveEnergy(m_MyUserInfos.m_nEnergyCount + 1, true);
+            int nGain = (int)ts.TotalSeconds / 900;
+            m_MyUserInfos.m_EnergyStartTime = m_MyUserInfos.m_EnergyStartTime.AddSeconds(nGain * 900);
+            m_MyUserInfos.profileSaveEnergy(Mathf.Min(5, m_MyUserInfos.m_nEnergyCount + nGain), true);
             CMApp.inst.SaveProfile();
 
             if (5 <= m_MyUserInfos.m_nEnergyCount)
             {
                 return string.Empty;
             }
+            ts = DateTime.Now - m_MyUserInfos.m_EnergyStartTime;
         }
 
         int leftSecond = 900 - (int)ts.TotalSeconds;

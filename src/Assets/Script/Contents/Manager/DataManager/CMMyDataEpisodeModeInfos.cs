@@ -307,6 +307,7 @@ public class CMMyDataEpisodeModeInfos : CMMyDataModeInfos
             NcPlayerPrefs.SetInt("m_MyPlayerEpisodeList_nTargetPrevScore_" + i, currnode.m_nTargetPrevScore);
             NcPlayerPrefs.SetInt("m_MyPlayerEpisodeList_nTargetLastScore_" + i, currnode.m_nTargetLastScore);
         }
+        NcPlayerPrefs.SetInt("m_MyPlayerEpisodeList_nEpisodeNum_" + m_MyPlayerEpisodeList.Count, 0);	// the end of the list, for OnLoadProfile
 	}
 
 #endregion

@@ -117,13 +117,13 @@ public class CMMatchPlayerInfo
 
 	public CMMatchPlayerInfo.NETWORK_STATE GetNetworkStage( )
 	{
-		if ( m_NetworkState < CMMatchPlayerInfo.NETWORK_STATE.DISCONNECTED )
+		if ( m_NetworkState < CMMatchPlayerInfo.NETWORK_STATE.GAME_READY )
 			return m_NetworkState;
 
         if (m_MatchPlayerSession != null && m_MatchPlayerSession.IsDisconnected())
                 return CMMatchPlayerInfo.NETWORK_STATE.DISCONNECTED ;
 
-		return CMMatchPlayerInfo.NETWORK_STATE.GAME_READY ;
+		return m_NetworkState ;
 	}
 
 	public CMMatchPlayerInfo.PLAYER_STATE GetPlayerState(	 )	{		return m_PlayerState ;	}
@@ -272,7 +272,7 @@ public class CMMyDataMatchModeInfos : CMMyDataModeInfos
 		                {
 		                    rejectPlayerInfo = m_MatchPlayerInfoArray[sidx];
 		                    m_MatchPlayerInfoArray[sidx] = matchPlayerInfo;
-		                    m_MatchPlayerInfoArray[sidx].m_nSlotIndex = nSlotIndex;
+		                    m_MatchPlayerInfoArray[sidx].m_nSlotIndex = sidx;
 		                }
                         break;
                     }
