@@ -385,7 +385,7 @@ public class CMInputGesture : MonoBehaviour
 				}
 				else
 				{
-					if (m_bScreenSmoothMove && m_ScreenSmoothFollow)
+					if (m_bScreenSmoothMove && m_ScreenMovePos && m_ScreenSmoothFollow)
 					{
 						NgObject.SetActiveRecursively(m_ScreenMovePos.gameObject, false);
 						m_ScreenSmoothFollow.enabled = false;
@@ -573,6 +573,7 @@ public class CMInputGesture : MonoBehaviour
 		com.enabled = false;
 		NcAutoDestruct.CreateAutoDestruct(m_GestureCollision.gameObject, 0f,
 			m_fGestureDestroyTime, true, false);
+		m_GestureCollision = null;
 	}
 
 	public void OnGroundTower(CMCharObject towerObj)
@@ -613,7 +614,7 @@ public class CMInputGesture : MonoBehaviour
 	}
 	void OnInputStateGesture()
 	{
-		m_InputState = INPUT_STATE.NONE;
+		m_InputState = INPUT_STATE.TOWER_GESTURE;
 	}
 	void OnInputStateNone()
 	{
@@ -671,7 +672,7 @@ public class CMInputGesture : MonoBehaviour
 
 	public void SetPlayZoomRate(bool bCharZoom, float fZoomValue, bool bApplySmooth)
 	{
-		if (bCharZoom)
+		if (bCharZoom && CMMapSystem.inst.GetPlayerObject() != null)
 		{
 			CMCharObject controlChar = CMMapSystem.inst.GetPlayerObject();
 			m_CameraLockAt.GetComponent<SmoothFollowSide>().SetTargetObj(

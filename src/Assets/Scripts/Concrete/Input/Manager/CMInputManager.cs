@@ -19,7 +19,7 @@ public class CMInputManager : MonoBehaviour
     public float m_fWallArriveDamping = 1.2f;
     public float m_fInputKeySpeed = 2.0f;
     public float m_fScreenMoveSpeedRate = 1f;
-    private const float m_fScreenSplit = 1f;
+    private const float m_fScreenSplit = 0.5f;
     public bool m_bScreenSmoothMove = false;
     public bool m_bVirtualPos = false; // 조작에 의한 이동 포인트를 바라본다.
 
@@ -565,7 +565,7 @@ public class CMInputManager : MonoBehaviour
 
                                     if (m_bNewBounce)
                                     {
-                                        if (m_bUpdownState == ( m_fUpDownAccumSpeed < 0f) || m_bUpDwonChanging)
+                                        if ((m_bUpdownState == ( m_fUpDownAccumSpeed < 0f) && m_fUpDownAccumSpeed != 0f) || m_bUpDwonChanging)
                                         {
                                             if (!m_bUpDwonChanging)
                                             {
@@ -617,13 +617,13 @@ public class CMInputManager : MonoBehaviour
                             if (0f < m_fUpDownAccumSpeed)
                                 m_fUpDownRate = Mathf.Lerp(0f, 1f, ((float)m_fUpDownAccumSpeed / (float)m_fBounceMaxSpeed));
                             else
-                                m_fUpDownRate = Mathf.Lerp(0f, 1f, ((float)m_fUpDownAccumSpeed / (float)(m_fBounceMaxSpeed * fMinusFactor)));
+                                m_fUpDownRate = Mathf.Lerp(0f, 1f, ((float)-m_fUpDownAccumSpeed / (float)(m_fBounceMaxSpeed * fMinusFactor)));
 
                             CMGameSystem.inst.SetMoveAcelSpeed(m_fUpDownRate);
                         }
                         else
                         {
-                            pos.y += CMGameTimer.GetEngineDeltaTime() * m_fUpDownKeySpeed * deltaTime * (m_bUpdownState ? 1 : -1);
+                            pos.y += m_fUpDownKeySpeed * deltaTime * (m_bUpdownState ? 1 : -1);
                         }
                     }
                     break;
@@ -631,7 +631,7 @@ public class CMInputManager : MonoBehaviour
         }
         else
         {
-            return CMMapSystem.inst.GetPlayerObject().transform.position;
+            return CMMapSystem.inst.GetPlayerObject() ? CMMapSystem.inst.GetPlayerObject().transform.position : Vector3.zero;
         }
 
         if (m_InputType == INPUT_TYPE.JOY_PAD)
@@ -646,7 +646,7 @@ public class CMInputManager : MonoBehaviour
                 m_OldPos = pos;
 
                 pos.x = pos.x * m_fScreenMoveHalfWidth - 3.25f;
-                pos.y = pos.y * m_fScreenMoveHalfWidth - 1f;
+                pos.y = pos.y * m_fScreenMoveHalfHeight - 1f;
 
                 return pos;
             }
