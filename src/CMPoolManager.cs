@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using UnityEngine; // Import UnityEngine namespace for Unity-specific classes like GameObject, MonoBehaviour, Transform etc.
+using UnityEngine;
 
 /// <summary>
 /// 오브젝트 풀링 관리자 클래스

@@ -25,7 +25,7 @@ public class CMStageBuilder
 
 	public bool IsInScreenLastDesignObject()
 	{
-		return m_LastDesignAttObject == null ? true : CMMapLayout.IsInPosRateScreen( m_LastDesignAttObject.transform.position.x );
+		return m_LastDesignAttObject == null || CMMapLayout.IsInPosRateScreen( m_LastDesignAttObject.transform.position.x );
 	}
 
 	//---------------------------------
@@ -46,8 +46,7 @@ public class CMStageBuilder
 		float designDiff = CMMapLayout.GetDesignMapStartPos();
 		Vector3 tempPos;
 
-		m_LastDesignAttObject = null;
-		m_LastDesignAttObject = ( waveAttachParent.GetLastObject() );
+		m_LastDesignAttObject = waveAttachParent.GetLastObject();
 
 		//--------------------------------------------
 		// fix attach parent object position.

@@ -260,8 +260,7 @@ public class CMPrefabManager : MonoBehaviour
 			}
 		}
 		
-		CMMapWaveInfo[] waveInfos = resList.ToArray();
-		return waveInfos;
+		return resList.ToArray();
 	}
 	/// <summary>
 	/// WaveTypeInfo load by name.
@@ -278,8 +277,7 @@ public class CMPrefabManager : MonoBehaviour
 			return null;
 		}
 
-		CMMapWaveInfo wave = obj.GetComponent<CMMapWaveInfo>();
-		return wave;
+		return obj.GetComponent<CMMapWaveInfo>();
 	}
 
 	//===============================================================
@@ -312,9 +310,9 @@ public class CMPrefabManager : MonoBehaviour
 	void LoadCMObjectList( string rootName, Hashtable targetLists )
 	{
 		Transform t = m_PrefabList.Find(rootName);
-		CMListCMObject[] charList = t.GetComponentsInChildren<CMListCMObject>(true);
+		CMListCMObject[] objectLists = t.GetComponentsInChildren<CMListCMObject>(true);
 
-		foreach (CMListCMObject items in charList)
+		foreach (CMListCMObject items in objectLists)
 		{
 			foreach(CMObject cmObj in items.m_Objects )
 			{
@@ -353,9 +351,9 @@ public class CMPrefabManager : MonoBehaviour
 	void LoadGameObjectList( string rootName, Hashtable targetLists )
 	{
 		Transform t = m_PrefabList.Find(rootName);
-		CMListGameObject[] charList = t.GetComponentsInChildren<CMListGameObject>(true);
+		CMListGameObject[] objectLists = t.GetComponentsInChildren<CMListGameObject>(true);
 
-		foreach (CMListGameObject items in charList)
+		foreach (CMListGameObject items in objectLists)
 		{
 			foreach(GameObject gameObj in items.m_Objects )
 			{
@@ -363,7 +361,7 @@ public class CMPrefabManager : MonoBehaviour
 
 				if(items.m_bPreloadResources)
 				{
-					NcEffectBehaviour.PreloadTexture(gameObj.gameObject);
+					NcEffectBehaviour.PreloadTexture(gameObj);
 				}
 			}
 		}

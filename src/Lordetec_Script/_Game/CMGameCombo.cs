@@ -134,14 +134,14 @@ public class CMGameCombo
     // 콤보에너지바 끝좌표 Y는 4.0로 suggested. 출현위치에 따라 조정, 마지막 값은 z depth로 각 객체의 UI Depth를 참고함.
     public Vector3 GetTopComboProgressEnd()
     {
-        float nKillComboCount   = CMGameLevel.gameCombo.GetKillComboRate();
+        float fKillComboRate   = CMGameLevel.gameCombo.GetKillComboRate();
 
-        float m_fComboProgressMin = -4.1f;
-        float m_fComboProgressMax = 1.9f;
-        float m_fComboProgressY   = 4.0f;
+        float fComboProgressMin = -4.1f;
+        float fComboProgressMax = 1.9f;
+        float fComboProgressY   = 4.0f;
 
 
-        return new Vector3(Mathf.Lerp(m_fComboProgressMin, m_fComboProgressMax, Mathf.Min(nKillComboCount, 1.0f)),
-            m_fComboProgressY, -1.0f);
+        return new Vector3(Mathf.Lerp(fComboProgressMin, fComboProgressMax, Mathf.Min(fKillComboRate, 1.0f)),
+            fComboProgressY, -1.0f);
     }
 }

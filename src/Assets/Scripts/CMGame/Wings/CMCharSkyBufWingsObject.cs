@@ -15,9 +15,7 @@ public class CMCharSkyBufWingsObject : CMCharSkyWingsObject
 
     protected override float IntWingsLevel(int nWingsLevel)
     {
-        float fResult = base.IntWingsLevel(nWingsLevel);
-
-        return fResult;
+        return base.IntWingsLevel(nWingsLevel);
     }
 
 

@@ -133,9 +133,9 @@ public class CMMapRenderer : MonoBehaviour
 		Vector3 checkWorldPos	= worldPos;
 		checkWorldPos.y += MaskToWorldSize(m_nMoveHeight);
 		if (CMMapLayout.IsInScreenPos(checkWorldPos) == false)	return false;
-		if ((int)IsPixelType(checkWorldPos) >= (int)PIXEL_TYPE.HARD)	return false;
+		if (IsPixelType(checkWorldPos) >= PIXEL_TYPE.HARD)	return false;
 
-		Vector3 mapPos			= (Vector3)WorldToMapPos(worldPos);
+		Vector3 mapPos			= WorldToMapPos(worldPos);
 		Rect tarRect			= new Rect(mapPos.x - m_ShovelTexture.width / 2, mapPos.y,  m_ShovelTexture.width, m_ShovelTexture.height);
 		UpdateMaskTexture( m_ShovelTexture, srcColors, new Rect(0,0,m_ShovelTexture.width,m_ShovelTexture.height), m_MaskTexture, tarRect, PIXEL_TYPE.SOFT );
 		return true;
@@ -173,8 +173,8 @@ public class CMMapRenderer : MonoBehaviour
 
 	Texture2D CreateMapTileTexture()
 	{
-		RenderTexture renderTex0	= m_CameraMapTile.targetTexture;
-		Graphics.SetRenderTarget(renderTex0);
+		RenderTexture renderTex	= m_CameraMapTile.targetTexture;
+		Graphics.SetRenderTarget(renderTex);
 
 		m_MapTexture.ReadPixels(new Rect(0, 0, m_CameraMapTile.targetTexture.width, m_CameraMapTile.targetTexture.height), 0, 0); 
 		m_MapTexture.Apply();
@@ -184,7 +184,7 @@ public class CMMapRenderer : MonoBehaviour
 		DestroyImmediate(m_RootTiles);
 		m_RootTiles = null;
 
-		Resources.UnloadAsset(renderTex0);
+		Resources.UnloadAsset(renderTex);
 		DestroyObject(m_CameraMapTile);
 
 		return m_MapTexture;
@@ -193,8 +193,8 @@ public class CMMapRenderer : MonoBehaviour
 	Texture2D CreateMapEraserTexture()
 	{
 		Texture2D eraserTex			= new Texture2D(m_MapTexture.width, m_MapTexture.height, m_MapTexture.format, false);
-		RenderTexture renderTex1	= m_CameraMapEraser.targetTexture;
-		Graphics.SetRenderTarget(renderTex1);
+		RenderTexture renderTex		= m_CameraMapEraser.targetTexture;
+		Graphics.SetRenderTarget(renderTex);
 		eraserTex.ReadPixels(new Rect(0, 0, m_CameraMapEraser.targetTexture.width, m_CameraMapEraser.targetTexture.height), 0, 0); 
 		eraserTex.Apply();
 		Graphics.SetRenderTarget(null);
@@ -203,7 +203,7 @@ public class CMMapRenderer : MonoBehaviour
 		DestroyImmediate(m_RootErasers);
 		m_RootErasers = null;
 
-		Resources.UnloadAsset(renderTex1);
+		Resources.UnloadAsset(renderTex);
 		DestroyObject(m_CameraMapEraser);
 
 		return eraserTex;
@@ -403,7 +403,7 @@ public class CMMapRenderer : MonoBehaviour
 		if (m_bInit == false)		return false;
 
 		Vector2 mapPos			= WorldToMapPos(worldPos);
-		return (int)IsPixelType((int)mapPos.x, (int)mapPos.y) == 0
+		return IsPixelType((int)mapPos.x, (int)mapPos.y) == PIXEL_TYPE.SPACE
 			&& IsPixelGround((int)mapPos.x, (int)mapPos.y - 1) == true;
 	}
 
@@ -458,7 +458,7 @@ public class CMMapRenderer : MonoBehaviour
 			for(; cy < m_nMapMaskHeight; cy++)
 			{
 				// 지형 체크
-				if ((int)IsPixelType(cx, cy) == 0)
+				if (IsPixelType(cx, cy) == PIXEL_TYPE.SPACE)
 				{
 					break;
 				}
@@ -601,7 +601,7 @@ public class CMMapRenderer : MonoBehaviour
 				{
 					// 지형 체크
 					// Find air pixel
-					if ((int)IsPixelType(cx, cy) == 0)
+					if (IsPixelType(cx, cy) == PIXEL_TYPE.SPACE)
 					{
 						break;
 					}
@@ -615,7 +615,7 @@ public class CMMapRenderer : MonoBehaviour
 				{
 					// 지형 체크
 					// Find air pixel
-					if ((int)IsPixelType(cx, cy) == 0)
+					if (IsPixelType(cx, cy) == PIXEL_TYPE.SPACE)
 					{
 						break;
 					}
@@ -662,7 +662,7 @@ public class CMMapRenderer : MonoBehaviour
 		if ( bFixedVirtical == false 
 			&& 0 == nJumpState 
 			&& IsVaildPixelY(cy) == true 
-			&& (int)IsPixelType(cx, cy - 1) == 0 )
+			&& IsPixelType(cx, cy - 1) == PIXEL_TYPE.SPACE )
 		{
 			if (_GetNextMapPos(cx, cy - 1, bTurnMove, bFixedVirtical, bFixedHorizontal, nJumpState, --nMapDist, fMoveHeightRate, ref nDirect, ref nextMapPos))
 			{
@@ -674,7 +674,7 @@ public class CMMapRenderer : MonoBehaviour
 		if (bFixedHorizontal == false)
 		{
 			// MoveHeight 체크
-			if ((int)IsPixelType(cx + nDirect, cy) == 0)
+			if (IsPixelType(cx + nDirect, cy) == PIXEL_TYPE.SPACE)
 			{
 				// 이동 거리 하나 줄여서 재귀 호출
 				if (_GetNextMapPos(cx + nDirect, cy, bTurnMove, bFixedVirtical, bFixedHorizontal, nJumpState, --nMapDist, fMoveHeightRate, ref nDirect, ref nextMapPos))

@@ -14,7 +14,7 @@ public class CMMapItemEggObject : CMMapItemObject
 	{
 		if(charCode == gEnum.CHAR_CODE.NONE)
 		{
-			charCode = (gEnum.CHAR_CODE)(1200+Random.Range(0, 4));
+			charCode = gEnum.CHAR_CODE.SKW_YELLOW + Random.Range(0, 4);
 		}
 		
 		InitItemObject(startPos, gEnum.MAPITEM_CODE.EGG, false);
@@ -27,7 +27,7 @@ public class CMMapItemEggObject : CMMapItemObject
 		objectFsm.SetFixedAllHorizontal(true);
 		
 		GameObject ins = GetComponent<NcAttachPrefab>().GetInstanceObject();
-		ins.GetComponent<NcSpriteAnimation>().SetSelectFrame(m_nCharEggTextureIndexs[(int)m_CharCode-1200]);
+		ins.GetComponent<NcSpriteAnimation>().SetSelectFrame(m_nCharEggTextureIndexs[m_CharCode - gEnum.CHAR_CODE.SKW_YELLOW]);
 		
 		if(!CMGameSystem.IsGameSky())
 		{

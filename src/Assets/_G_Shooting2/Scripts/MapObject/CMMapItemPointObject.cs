@@ -43,7 +43,7 @@ public class CMMapItemPointObject : CMMapItemObject
 		
 		if(CMGameLevel.inst != null)
 		{
-			SetSpriteLevelIndex(Mathf.Min(4, (int)(m_nComboCount / 20)));
+			SetSpriteLevelIndex(Mathf.Min(4, m_nComboCount / 20));
 		}
 	}
 	

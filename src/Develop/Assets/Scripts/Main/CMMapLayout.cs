@@ -6,42 +6,42 @@ public class CMMapLayout : MonoBehaviour
 
     static int m_nTotalSkyLineCount = 9;
     static int m_nValidSkyLineCount = 7;
-    protected static UnityEngine.Rect m_ScreenWorldRect;
+    protected static Rect m_ScreenWorldRect;
 
-    protected static UnityEngine.Rect m_ValidWorldRect;
+    protected static Rect m_ValidWorldRect;
 
     protected static float m_fFullScreenHeight = 0.0f;
 
     protected static float m_fDesignMapWaveDist;
 
     //! ===================================================================
-    public static void SetMapLayout(UnityEngine.Rect worldScreenRect)
+    public static void SetMapLayout(Rect worldScreenRect)
     {
         m_ScreenWorldRect = worldScreenRect;
 
         //! Validずれはカメラパース使用により若干ずれるため、再計算する
 
-        m_fFullScreenHeight = worldScreenRect.width / (((float)UnityEngine.Screen.width / (float)UnityEngine.Screen.height));
+        m_fFullScreenHeight = worldScreenRect.width / ((float)Screen.width / Screen.height);
 
         m_ValidWorldRect = m_ScreenWorldRect;
         m_ValidWorldRect.y = ((worldScreenRect.height * m_nValidSkyLineCount) / m_nTotalSkyLineCount) / -2.0f;
         m_ValidWorldRect.height = (worldScreenRect.height * m_nValidSkyLineCount) / m_nTotalSkyLineCount;
     }
 
-    public static UnityEngine.Rect GetScreenWorldRect()
+    public static Rect GetScreenWorldRect()
     {
         if (m_ScreenWorldRect.width == 0.0f)
         {
-            m_ScreenWorldRect = new UnityEngine.Rect(-m_nScreenHalfWidth, m_nTotalSkyLineCount / -2.0f, m_nScreenHalfWidth * 2, m_nTotalSkyLineCount);
+            m_ScreenWorldRect = new Rect(-m_nScreenHalfWidth, m_nTotalSkyLineCount / -2.0f, m_nScreenHalfWidth * 2, m_nTotalSkyLineCount);
         }
         return m_ScreenWorldRect;
     }
 
-    public static UnityEngine.Rect GetValidWorldRect()
+    public static Rect GetValidWorldRect()
     {
         if (m_ValidWorldRect.width == 0.0f)
         {
-            m_ValidWorldRect = new UnityEngine.Rect(-m_nScreenHalfWidth, m_nValidSkyLineCount / -2.0f, m_nScreenHalfWidth * 2, m_nValidSkyLineCount);
+            m_ValidWorldRect = new Rect(-m_nScreenHalfWidth, m_nValidSkyLineCount / -2.0f, m_nScreenHalfWidth * 2, m_nValidSkyLineCount);
         }
         return m_ValidWorldRect;
     }
@@ -66,11 +66,11 @@ public class CMMapLayout : MonoBehaviour
         return m_nValidSkyLineCount;
     }
 
-    public static UnityEngine.Vector3 ClampValidWorldPos(UnityEngine.Vector3 worldPos, float fInMargine)
+    public static Vector3 ClampValidWorldPos(Vector3 worldPos, float fInMargine)
     {
         if (m_ValidWorldRect.width == 0.0f)
         {
-            UnityEngine.Debug.LogError("not set size");
+            Debug.LogError("not set size");
         }
 
         if (worldPos.x < m_ValidWorldRect.xMin + fInMargine)
@@ -98,11 +98,11 @@ public class CMMapLayout : MonoBehaviour
 
     }
 
-    public static UnityEngine.Vector3 ClampValidWorldYPos(UnityEngine.Vector3 worldPos, float fInMargine)
+    public static Vector3 ClampValidWorldYPos(Vector3 worldPos, float fInMargine)
     {
         if (m_ValidWorldRect.width == 0.0f)
         {
-            UnityEngine.Debug.LogError("not set size");
+            Debug.LogError("not set size");
         }
 
         if (worldPos.y < m_ValidWorldRect.yMin)
@@ -131,12 +131,12 @@ public class CMMapLayout : MonoBehaviour
 
     public static int GetValidLineRandomIndex()
     {
-        return UnityEngine.Random.Range(0, m_nValidSkyLineCount);
+        return Random.Range(0, m_nValidSkyLineCount);
     }
 
-    public static UnityEngine.Vector3 GetValidLineRandomPos(float fXScreenRate)
+    public static Vector3 GetValidLineRandomPos(float fXScreenRate)
     {
-        return GetValidLineWorldPos(UnityEngine.Random.Range(0, m_nValidSkyLineCount), fXScreenRate);
+        return GetValidLineWorldPos(Random.Range(0, m_nValidSkyLineCount), fXScreenRate);
     }
 
     public static float GetScreenLinesHeight()
@@ -149,20 +149,20 @@ public class CMMapLayout : MonoBehaviour
         return m_nValidSkyLineCount * (GetScreenWorldRect().height / m_nTotalSkyLineCount);
     }
 
-    public static bool IsInScreenPos(UnityEngine.Vector2 worldPos)
+    public static bool IsInScreenPos(Vector2 worldPos)
     {
         return GetScreenWorldRect().Contains(worldPos);
     }
 
     public static bool IsInPosRateObjectCreate(float worldXPos)
     {
-        UnityEngine.Vector3 worldPos = GetValidCenterLineWorldPos(m_fPosRateObjectCreate);
+        Vector3 worldPos = GetValidCenterLineWorldPos(m_fPosRateObjectCreate);
         return (worldXPos <= worldPos.x);
     }
 
     public static bool IsInPosRateObjectOperate(float worldXPos)
     {
-        UnityEngine.Vector3 worldPos = GetValidCenterLineWorldPos(m_fPosRateObjectOperate);
+        Vector3 worldPos = GetValidCenterLineWorldPos(m_fPosRateObjectOperate);
         return (worldXPos <= worldPos.x);
     }
 
@@ -173,7 +173,7 @@ public class CMMapLayout : MonoBehaviour
 
     public static bool IsInPosRateBossAppear(float worldXPos)
     {
-        UnityEngine.Vector3 worldPos = GetValidCenterLineWorldPos(m_fPosRateBossAppear);
+        Vector3 worldPos = GetValidCenterLineWorldPos(m_fPosRateBossAppear);
         return (worldXPos <= worldPos.x);
     }
 
@@ -191,7 +191,7 @@ public class CMMapLayout : MonoBehaviour
         return m_fPosRatePlayerAppear;
     }
 
-    public static UnityEngine.Vector3 GetPosObjectCreate(bool bRandomLine)
+    public static Vector3 GetPosObjectCreate(bool bRandomLine)
     {
         if (bRandomLine)
         {
@@ -203,7 +203,7 @@ public class CMMapLayout : MonoBehaviour
         }
     }
 
-    public static UnityEngine.Vector3 GetPosPlayerAppear(bool bRandomLine)
+    public static Vector3 GetPosPlayerAppear(bool bRandomLine)
     {
         if (bRandomLine)
         {
@@ -215,7 +215,7 @@ public class CMMapLayout : MonoBehaviour
         }
     }
 
-    public static UnityEngine.Vector3 GetPosBossAppear(bool bRandomLine)
+    public static Vector3 GetPosBossAppear(bool bRandomLine)
     {
         if (bRandomLine)
         {
@@ -240,62 +240,48 @@ public class CMMapLayout : MonoBehaviour
     protected static float m_fPosRatePlayerAppear = -0.65f;
     protected static float m_fPosRatePlayerAppearMatch = -0.2f;
 
-    public static UnityEngine.Vector3 GetPosBuffCoin()
+    public static Vector3 GetPosBuffCoin()
     {
-        UnityEngine.Vector3 pos = GetValidLineRandomPos(m_fPosRateBuffCoin);
-
-        return pos;
+        return GetValidLineRandomPos(m_fPosRateBuffCoin);
     }
 
     public static float GetPosRandomMonsterAttack()
     {        
-        return UnityEngine.Random.Range(GetValidWorldPos(m_fPosRateMonsterAttackRangeEnd), GetValidWorldPos(m_fPosRateMonsterAttackRangeStart));
+        return Random.Range(GetValidWorldPos(m_fPosRateMonsterAttackRangeEnd), GetValidWorldPos(m_fPosRateMonsterAttackRangeStart));
     }
 
-    public static UnityEngine.Vector3 GetPosObjectCreateCenter()
+    public static Vector3 GetPosObjectCreateCenter()
     {
-        UnityEngine.Vector3 pos = GetValidCenterLineWorldPos(m_fPosRateObjectCreate);
-
-        return pos;
+        return GetValidCenterLineWorldPos(m_fPosRateObjectCreate);
     }
 
-    public static UnityEngine.Vector3 GetPosObjectCreateByWorld(float fHeightWorldPos)
+    public static Vector3 GetPosObjectCreateByWorld(float fHeightWorldPos)
     {
-        UnityEngine.Vector3 pos = new UnityEngine.Vector3(GetScreenWorldRect().width / 2.0f * m_fPosRateObjectCreate,
+        return new Vector3(GetScreenWorldRect().width / 2.0f * m_fPosRateObjectCreate,
             fHeightWorldPos, 0);
-
-        return pos;
     }
 
-    public static UnityEngine.Vector3 GetPosObjectCreate(int nLineIndex)
+    public static Vector3 GetPosObjectCreate(int nLineIndex)
     {
-        UnityEngine.Vector3 pos = GetValidLineWorldPos(nLineIndex, m_fPosRateObjectCreate);
-
-        return pos;
+        return GetValidLineWorldPos(nLineIndex, m_fPosRateObjectCreate);
     }
 
-    public static UnityEngine.Vector3 GetPosObjectCreate(int nLineIndex, float fAddXDist)
+    public static Vector3 GetPosObjectCreate(int nLineIndex, float fAddXDist)
     {
-        UnityEngine.Vector3 pos = GetValidLineWorldPos(nLineIndex, m_fPosRateObjectCreate, fAddXDist);
-
-        return pos;
+        return GetValidLineWorldPos(nLineIndex, m_fPosRateObjectCreate, fAddXDist);
     }
 
-    public static UnityEngine.Vector3 GetPosPlayerAppear(int nLineIndex)
+    public static Vector3 GetPosPlayerAppear(int nLineIndex)
     {
-        UnityEngine.Vector3 pos = GetValidLineWorldPos(nLineIndex, GetPlayerAppearX());
-
-        return pos;
+        return GetValidLineWorldPos(nLineIndex, GetPlayerAppearX());
     }
 
-    public static UnityEngine.Vector3 GetPosBossAppear(int nLineIndex)
+    public static Vector3 GetPosBossAppear(int nLineIndex)
     {
-        UnityEngine.Vector3 pos = GetValidLineWorldPos(nLineIndex, m_fPosRateBossAppear);
-
-        return pos;
+        return GetValidLineWorldPos(nLineIndex, m_fPosRateBossAppear);
     }
 
-    public static UnityEngine.Vector3 GetValidCenterLineWorldPos(float fXScreenRate)
+    public static Vector3 GetValidCenterLineWorldPos(float fXScreenRate)
     {
         int nHeightIndex = GetValidLineCount() / 2 + (GetValidLineCount() % 2) - 1;
         return GetValidLineWorldPos(nHeightIndex, fXScreenRate);
@@ -317,15 +303,15 @@ public class CMMapLayout : MonoBehaviour
         return fYPos / (fValidHeight / 2.0f);
     }
 
-    public static UnityEngine.Vector3 GetValidLineWorldPos(int nHeightIndex, float fXScreenRate, float fAddXDist)
+    public static Vector3 GetValidLineWorldPos(int nHeightIndex, float fXScreenRate, float fAddXDist)
     {       
-        UnityEngine.Vector3 pos = GetValidLineWorldPos(nHeightIndex, fXScreenRate);
+        Vector3 pos = GetValidLineWorldPos(nHeightIndex, fXScreenRate);
         pos.x += fAddXDist;
 
         return pos;
     }
 
-    public static UnityEngine.Vector3 GetValidLineWorldPos(int nHeightIndex, float fXScreenRate)
+    public static Vector3 GetValidLineWorldPos(int nHeightIndex, float fXScreenRate)
     {
         if (nHeightIndex < 0)
         {
@@ -340,13 +326,13 @@ public class CMMapLayout : MonoBehaviour
         if (nHeightIndex < m_nValidSkyLineCount)
         {
             float y = m_nTotalSkyLineCount - m_nValidSkyLineCount;
-            return new UnityEngine.Vector3(
+            return new Vector3(
                 (GetScreenWorldRect().width / 2.0f) * fXScreenRate,
                 ((y * GetScreenLinesHeight()) / 2.0f) + (nHeightIndex * GetScreenLinesHeight()) + (GetScreenLinesHeight() / 2.0f) - (GetScreenWorldRect().height / 2.0f),
                 0);
         }
 
         CMLogManager.Error("index over");
-        return new UnityEngine.Vector3();
+        return new Vector3();
     }
 }

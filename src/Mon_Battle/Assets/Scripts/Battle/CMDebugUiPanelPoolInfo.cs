@@ -4,33 +4,33 @@ public class CMDebugUiPanelPoolInfo : MonoBehaviour
 {
 	public void SetIndex(int nIndex)
 	{
-		this.m_uiIndexLabel.text = (nIndex % 10).ToString();
-		Vector3 position = base.transform.position;
-		position.x += (float)nIndex * 0.25f + (float)(nIndex / 10) * 0.1f;
-		base.transform.position = position;
+		m_uiIndexLabel.text = (nIndex % 10).ToString();
+		Vector3 position = transform.position;
+		position.x += nIndex * 0.25f + nIndex / 10 * 0.1f;
+		transform.position = position;
 	}
 
 	public void SetValue(int nLifeCount, int nPoolCount, int nAddedPoolCount)
 	{
 		if (nPoolCount < 0)
 		{
-			if (base.gameObject.activeSelf)
+			if (gameObject.activeSelf)
 			{
-				NgObject.SetActiveRecursively(base.gameObject, false);
+				NgObject.SetActiveRecursively(gameObject, false);
 			}
 			return;
 		}
-		this.m_uiSlider.value = 1f - (float)nLifeCount / (float)nPoolCount;
-		this.m_uiUsedLabel.text = (nPoolCount - nLifeCount).ToString();
+		m_uiSlider.value = 1f - (float)nLifeCount / nPoolCount;
+		m_uiUsedLabel.text = (nPoolCount - nLifeCount).ToString();
 		if (0 < nAddedPoolCount)
 		{
-			this.m_uiAddedLabel.text = nAddedPoolCount.ToString();
+			m_uiAddedLabel.text = nAddedPoolCount.ToString();
 		}
 		else
 		{
-			this.m_uiAddedLabel.text = string.Empty;
+			m_uiAddedLabel.text = string.Empty;
 		}
-		this.m_uiPoolLabel.text = nPoolCount.ToString();
+		m_uiPoolLabel.text = nPoolCount.ToString();
 	}
 
 	public UISlider m_uiSlider;

@@ -158,26 +158,18 @@ public static CMMapSystem inst;
 
 	protected void SetLayerValue()
 	{
-        LayerMask nameLayer;
-
-        nameLayer = LayerMask.NameToLayer("landscapeRoof");
-        m_nLayerLandscapeRoof = 1 << (int)nameLayer;
-        nameLayer = LayerMask.NameToLayer("landscapeGround");
-        m_nLayerLandscapeGround = 1 << (int)nameLayer; 
+        m_nLayerLandscapeRoof = 1 << LayerMask.NameToLayer("landscapeRoof");
+        m_nLayerLandscapeGround = 1 << LayerMask.NameToLayer("landscapeGround");
 	}
 
     protected void CreateMap(GameObject mapPrefab, bool bInitMapRederer)
     {
         m_instMap = NgObject.CreateGameObject(m_BuildRoot, mapPrefab);
 
-        Vector3 pos = m_instMap.transform.position;
-
-        m_instMap.transform.position = pos;
-
         Transform tCollisions = m_instMap.transform.FindChild("Collisions");
         if (tCollisions != null)
         {
-            pos = tCollisions.position;
+            Vector3 pos = tCollisions.position;
             pos.z = 0.0f;
             tCollisions.position = pos;
         }
@@ -230,22 +222,22 @@ public static CMMapSystem inst;
 
             if (arrAnim[i].name == "gback")
             {
-                arrAnim[i].m_fScrollSpeedX = (fSpeed * 4) + 0.0f;
+                arrAnim[i].m_fScrollSpeedX = fSpeed * 4;
                 continue;
             }
             if (arrAnim[i].name == "gfront")
             {
-                arrAnim[i].m_fScrollSpeedX = (fSpeed * 4) + 0.0f;
+                arrAnim[i].m_fScrollSpeedX = fSpeed * 4;
                 continue;
             }
             if (arrAnim[i].name == "front")
             {
-                arrAnim[i].m_fScrollSpeedX = (fSpeed / 2) + 0.0f;
+                arrAnim[i].m_fScrollSpeedX = fSpeed / 2;
                 continue;
             }
             if (arrAnim[i].name == "back")
             {
-                arrAnim[i].m_fScrollSpeedX = (fSpeed / 4) + 0.0f;
+                arrAnim[i].m_fScrollSpeedX = fSpeed / 4;
                 continue;
             }
         }
@@ -918,14 +910,14 @@ public static CMMapSystem inst;
     public CMObject PickupItemObject(CMCharObject owner)
     {
         Vector3 pos_owner = owner.GetCenterPos();
-        float width_owner_height_half = owner.GetColliderHeight() / 2.0f;
+        float owner_height_half = owner.GetColliderHeight() / 2.0f;
 
         List<CMObject> mapitemList = GetLiveObjectList(gEnum.OBJECT_TYPE.MAPOBJ_ITEM);
         foreach (CMObject mapitemObj in mapitemList)
         {
             if (mapitemObj is CMMapItemObject == false) { continue; }
             if ((mapitemObj as CMMapItemObject).m_bPlayerPickingItem == false) { continue; }
-            if (Vector3.Distance(mapitemObj.GetCenterPos(), pos_owner) <= width_owner_height_half + mapitemObj.GetColliderHeight() / 2.0f)
+            if (Vector3.Distance(mapitemObj.GetCenterPos(), pos_owner) <= owner_height_half + mapitemObj.GetColliderHeight() / 2.0f)
             { 
                 return mapitemObj; 
             }
@@ -1280,7 +1272,6 @@ public static CMMapSystem inst;
         if (CMStageManager.inst.GetCurrentLandscapeList().Count <= 0) { return false; }
 
         float mapHeight = CMMapLayout.GetValidWorldRect().height / 2.0f;
-        float objHeight = srcHeight;
         RaycastHit hit;
 
         //check portrait terrain collision
@@ -1291,13 +1282,13 @@ public static CMMapSystem inst;
         {
             if (bCheckOnlyGround)
             {
-                newPos.y = hit.point.y + objHeight;
+                newPos.y = hit.point.y + srcHeight;
                 return true;
             }
             else 
-                if (newPos.y - objHeight < hit.point.y)
+                if (newPos.y - srcHeight < hit.point.y)
                 {
-                    newPos.y = hit.point.y + objHeight;
+                    newPos.y = hit.point.y + srcHeight;
                     return true;
                 }
         }
@@ -1309,9 +1300,9 @@ public static CMMapSystem inst;
         m_CheckRay.direction = Vector3.up;
         if (Physics.Raycast(m_CheckRay, out hit, 100.0f, m_nLayerLandscapeRoof))
         {
-            if (hit.point.y < newPos.y + objHeight)
+            if (hit.point.y < newPos.y + srcHeight)
             {
-                newPos.y = hit.point.y - objHeight;
+                newPos.y = hit.point.y - srcHeight;
                 return true;
             }
         }

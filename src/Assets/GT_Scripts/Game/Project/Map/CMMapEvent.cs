@@ -291,18 +291,18 @@ public class CMMapEvent : MonoBehaviour
 			fMoveRatio = 0f;
 		}
 
-		Vector3 temp = m_CurveEndPos;
-		temp.y = NgMath.GetEasingFunction( m_CurveCurrentEaseType )( m_CurveStartPos.y, m_CurveEndPos.y, fMoveRatio );
+		Vector3 curvePos = m_CurveEndPos;
+		curvePos.y = NgMath.GetEasingFunction( m_CurveCurrentEaseType )( m_CurveStartPos.y, m_CurveEndPos.y, fMoveRatio );
 
 		// move ahead by back movement
 		m_CurveLastCreatePos.x -= CMGameSystem.inst.GetGameElapsedDistance() - m_fCurveLastCreateDist;
-		Vector3 moveLimit = Vector3.MoveTowards( m_CurveLastCreatePos, temp, m_fCurveCreateItemDist );
+		Vector3 moveLimit = Vector3.MoveTowards( m_CurveLastCreatePos, curvePos, m_fCurveCreateItemDist );
 		if( Vector3.Distance( m_CurveLastCreatePos, moveLimit ) < m_fCurveCreateItemDist )
 		{
 			m_fCurveLastCreateDist = CMGameSystem.inst.GetGameElapsedDistance();
 			return false;
 		}
-		m_fCurveLastCreateDist += temp.x - moveLimit.x;
+		m_fCurveLastCreateDist += curvePos.x - moveLimit.x;
 		m_CurveLastCreatePos = moveLimit;
 		return true;
 	}

@@ -193,9 +193,8 @@ public class CMMapMonEvent : MonoBehaviour
 
 	public void CreateStaticPosition()
 	{
-		int nCreateCount = m_nGroupCount;
-		m_StaticPositions = new int[nCreateCount];
-		for( int i=0; i<nCreateCount; i++ )
+		m_StaticPositions = new int[m_nGroupCount];
+		for( int i=0; i<m_nGroupCount; i++ )
 		{
 			m_StaticPositions[i] = _GetCreatePosYIndex();
 		}
@@ -216,12 +215,11 @@ public class CMMapMonEvent : MonoBehaviour
 	
 	public Vector3[] GetGroupElementPositions( Transform basePos )
 	{
-		CMMapMonEvent curMapMonEvent = this;
-		int nCenterPosYIndex = curMapMonEvent.GetStartPosIndex();
-		int nGroupElementCount = curMapMonEvent.GetGroupElementCount();
+		int nCenterPosYIndex = GetStartPosIndex();
+		int nGroupElementCount = GetGroupElementCount();
 		Vector3[] charCreatePos = new Vector3[nGroupElementCount];
 
-		switch( curMapMonEvent.m_GroupType )
+		switch( m_GroupType )
 		{
 			case GROUP_TYPE.SINGLE:
 				{
@@ -233,7 +231,7 @@ public class CMMapMonEvent : MonoBehaviour
 				{
 					for( int i=0; i<nGroupElementCount; i++ )
 					{
-						charCreatePos[i] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex, i * curMapMonEvent.m_fGroupEmitDist );
+						charCreatePos[i] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex, i * m_fGroupEmitDist );
 					}
 				}
 				break;
@@ -245,17 +243,17 @@ public class CMMapMonEvent : MonoBehaviour
 					{
 						if( i == 0 )
 						{
-							charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex, i * curMapMonEvent.m_fGroupEmitDist );
+							charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex, i * m_fGroupEmitDist );
 						}
 						else
 						{
 							if( nCenterPosYIndex + i < CMMapLayout.GetValidLineCount() )
 							{
-								charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex + i, i * curMapMonEvent.m_fGroupEmitDist );
+								charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex + i, i * m_fGroupEmitDist );
 							}
 							if( 0 <= nCenterPosYIndex - i && nCreatingCharCount < nGroupElementCount )
 							{
-								charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex - i, i * curMapMonEvent.m_fGroupEmitDist );
+								charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex - i, i * m_fGroupEmitDist );
 							}
 						}
 						if( nGroupElementCount <= nCreatingCharCount ) break;
@@ -269,16 +267,16 @@ public class CMMapMonEvent : MonoBehaviour
 					if( nCenterPosYIndex == 0 ) nCenterPosYIndex++;
 					if( nCenterPosYIndex == CMMapLayout.GetValidLineCount() - 1 ) nCenterPosYIndex--;
 					charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex, 0 );
-					charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex - 1, 1 * curMapMonEvent.m_fGroupEmitDist );
-					charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex + 1, 1 * curMapMonEvent.m_fGroupEmitDist );
+					charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex - 1, 1 * m_fGroupEmitDist );
+					charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex + 1, 1 * m_fGroupEmitDist );
 				}
 				break;
 
 			case GROUP_TYPE.CIRCLE_4:
 				{
 					int nCreatingCharCount = 0;
-					charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex, -curMapMonEvent.m_fGroupEmitDist );
-					charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex, +curMapMonEvent.m_fGroupEmitDist );
+					charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex, -m_fGroupEmitDist );
+					charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex, +m_fGroupEmitDist );
 					charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex, 0 );
 					charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex, 0 );
 					charCreatePos[2].y += 0.5f;
@@ -292,12 +290,12 @@ public class CMMapMonEvent : MonoBehaviour
 					charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex + 1, 0 );
 					charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex, 0 );
 					charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex - 1, 0 );
-					charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex, -curMapMonEvent.m_fGroupEmitDist );
-					charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex, -curMapMonEvent.m_fGroupEmitDist );
+					charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex, -m_fGroupEmitDist );
+					charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex, -m_fGroupEmitDist );
 					charCreatePos[3].y += 0.5f;
 					charCreatePos[4].y -= 0.5f;
-					charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex, +curMapMonEvent.m_fGroupEmitDist );
-					charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex, +curMapMonEvent.m_fGroupEmitDist );
+					charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex, +m_fGroupEmitDist );
+					charCreatePos[nCreatingCharCount++] = CMMapLayout.GetPosObjectCreate( nCenterPosYIndex, +m_fGroupEmitDist );
 					charCreatePos[5].y += 0.5f;
 					charCreatePos[6].y -= 0.5f;
 				}

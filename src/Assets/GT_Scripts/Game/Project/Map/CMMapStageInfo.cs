@@ -116,14 +116,14 @@ public class CMMapStageInfo : CMMapBaseInfo
 		return activeEvents;
 	}
 
-	public float GetMapEventObjectMaxCount()
+	public int GetMapEventObjectMaxCount()
 	{
 		int nCount = 0;
 		foreach (CMMapEvent mapEvent in m_MapEvents) nCount += mapEvent.GetMaxCount();
 		return nCount;
 	}
 
-	public float GetMapEventObjectRemainCount()
+	public int GetMapEventObjectRemainCount()
 	{
 		int nCount = 0;
 		foreach (CMMapEvent mapEvent in m_MapEvents) nCount += mapEvent.GetRemainCount();

@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Security.Policy;
+
 using SimpleJson;
 using UnityEngine;
 
@@ -103,7 +103,7 @@ public class CMGameSystem : MonoBehaviour
 
 	public bool IsAttackStageState()
 	{
-		return (int)m_StageState > (int)STAGE_STATE_TYPE.STAGE_CHANGE && (int)m_StageState < (int)STAGE_STATE_TYPE.STAGE_END;
+		return m_StageState > STAGE_STATE_TYPE.STAGE_CHANGE && m_StageState < STAGE_STATE_TYPE.STAGE_END;
 	}
 
 	public float GetStageMonsterRate()
@@ -133,7 +133,7 @@ public class CMGameSystem : MonoBehaviour
 			return 1f - CMStageManager.inst.GetCurrentStageInfo().GetMapEventObjectRemainCount()
 				/(float)CMStageManager.inst.GetCurrentStageInfo().GetMapEventObjectMaxCount();
 		case gEnum.QUEST_MODE.QUEST_STEER:
-			return GetGameElapsedDistance()/(float)questInfo.m_nQuestTargetScore;
+			return GetGameElapsedDistance()/questInfo.m_nQuestTargetScore;
 		case gEnum.QUEST_MODE.QUEST_CRASH:
 		case gEnum.QUEST_MODE.QUEST_MONSTER:
 		case gEnum.QUEST_MODE.QUEST_BOSS:
@@ -188,7 +188,7 @@ public class CMGameSystem : MonoBehaviour
 	
 	void Start ()
 	{
-		endlessMode = CMApp.inst.m_nStartMapGroupNum == 4 ? true : false;
+		endlessMode = CMApp.inst.m_nStartMapGroupNum == 4;
 		enterGameTimes = CMApp.playerData.m_enter_game_times;
 		if (enterGameTimes == 1)
 		{
@@ -399,7 +399,7 @@ public class CMGameSystem : MonoBehaviour
             {
                 if(timer.UpdateRandomTimer())
                 {
-                    int nMonEventWaveCourseIndex = (int)timer.GetArgObject();
+                    int nMonEventWaveCourseIndex = timer.GetArgObject();
 					CreateMonEventObject(scheduleType, nMonEventWaveCourseIndex, timer.GetCallCount()-1);
                 }
             }
@@ -435,8 +435,8 @@ public class CMGameSystem : MonoBehaviour
 
         // create mon.........
         Transform transCreateMonPointCross = null;
-        gEnum.CHAR_CODE charCode = (gEnum.CHAR_CODE)monEvent.GetCharCode();
-        if((int)charCode == 0)
+        gEnum.CHAR_CODE charCode = monEvent.GetCharCode();
+        if(charCode == gEnum.CHAR_CODE.NONE)
         {
             CMLogManager.Error("not set charcode");
         }
@@ -622,7 +622,7 @@ public class CMGameSystem : MonoBehaviour
 		m_StageState = STAGE_STATE_TYPE.STAGE_CHANGE;
 		OnReadyStage();
 		
-		if((int)CMApp.inst.GetCurrentGameMode() == (int)gEnum.GAME_MODE.SINGLE_RANK) 
+		if(CMApp.inst.GetCurrentGameMode() == gEnum.GAME_MODE.SINGLE_RANK) 
 			{
 				Invoke("StartStage", CMStageManager.inst.m_fStageChangeDelay/CMGameMain.inst.GetGameTimeScale() + 3f);	
 				ShowStageTitle();
@@ -677,7 +677,7 @@ public class CMGameSystem : MonoBehaviour
 		
 		ReadyWave();
 
-		if((int)CMApp.inst.GetCurrentGameMode() == (int)gEnum.GAME_MODE.SINGLE_RANK)
+		if(CMApp.inst.GetCurrentGameMode() == gEnum.GAME_MODE.SINGLE_RANK)
 			Invoke("ShowStagePercent", 0.3f);
 
         if(m_MusicStartedStatus == 0)
@@ -821,14 +821,14 @@ public class CMGameSystem : MonoBehaviour
         {
             mapMonEvents = CMStageManager.inst.GetCurrentStageMonEvents();
             m_StageEnemyTimers = new CMGameRandomTimer[mapMonEvents.Count];
-			enemyTimers = m_StageEnemyTimers as CMGameRandomTimer[];
+			enemyTimers = m_StageEnemyTimers;
         }
         else
         {
             m_nWaitScheduleWaveMonCount = 0;
             mapMonEvents = CMStageManager.inst.GetCurrentWaveMonEvents(); 
             m_WaveEnemyTimers = new CMGameRandomTimer[mapMonEvents.Count];
-			enemyTimers = m_WaveEnemyTimers as CMGameRandomTimer[];
+			enemyTimers = m_WaveEnemyTimers;
         }
         
         for(int i=0; i<mapMonEvents.Count; i++)
@@ -1100,7 +1100,7 @@ public class CMGameSystem : MonoBehaviour
 		if(CMTestManager.inst.m_bShowSeperater)
 		{
 			GameObject monObj = NgObject.CreateGameObject(m_MapDistanceTrans, CMPrefabManager.inst.m_SeperaterObjs[(int)seType]);
-			monObj.transform.position = new Vector3(CMMapLayout.GetScreenWorldRect().width/2f + 0, 0f, -1f);
+			monObj.transform.position = new Vector3(CMMapLayout.GetScreenWorldRect().width/2f, 0f, -1f);
 		}
 	}
 
@@ -1492,9 +1492,8 @@ public class CMGameSystem : MonoBehaviour
 	
 	public void SetMoveAcelSpeed(float fUpDownRate)
 	{
-		float fTarget = fUpDownRate;
-		SetMoveSpeedAdjust(m_fCurveAcelSpeed - fTarget);
-		m_fCurveAcelSpeed = fTarget;
+		SetMoveSpeedAdjust(m_fCurveAcelSpeed - fUpDownRate);
+		m_fCurveAcelSpeed = fUpDownRate;
 	}
 	
 	private void UpdateGameSpeed()
@@ -1552,14 +1551,12 @@ public class CMGameSystem : MonoBehaviour
 
 	private void ShowStageTitle()
 	{
-		CMUi4StageTitle layoutTimer = CMUiGameManager.inst.m_StageTitle;
-		layoutTimer.ShowTitle();
+		CMUiGameManager.inst.m_StageTitle.ShowTitle();
 	}
 
 	private void ShowStagePercent()
 	{
-		CMUi4StageTitle layoutTimer = CMUiGameManager.inst.m_StageTitle;
-		layoutTimer.ShowPercent();
+		CMUiGameManager.inst.m_StageTitle.ShowPercent();
 
 		if (check_item_warp)
 		{
@@ -1573,8 +1570,7 @@ public class CMGameSystem : MonoBehaviour
 
 	private void HideStagePercent()
 	{
-		CMUi4StageTitle layoutTimer = CMUiGameManager.inst.m_StageTitle;
-		layoutTimer.Hide();
+		CMUiGameManager.inst.m_StageTitle.Hide();
 	}
 
     private float StartMusicDistance()
