@@ -48,7 +48,7 @@ public class CMUi4ResultRank : CMUi4ResultBase
     }
 
     //----------------------------------------------------------------------
-    public void ShowResult(float fCurrentScore, float fCurrentCoin, float nCurrentKey, float nCurrentMaxCombo, 
+    public void ShowResult(float fCurrentScore, float fCurrentCoin, float fCurrentKey, float fCurrentMaxCombo, 
                             float fCurrentRealScore, float fCurrentHighScore)
     {
         NcApplicationQuit.inst.SetEventMainCom(this);
@@ -57,10 +57,10 @@ public class CMUi4ResultRank : CMUi4ResultBase
         m_nCurrentRankScore = (int)fCurrentScore;
         m_label_score.text = string.Empty;
         m_label_coin.text = fCurrentCoin.ToString("n0");
-        int key_w = KEY_W * (int)nCurrentKey;
+        int key_w = KEY_W * (int)fCurrentKey;
         m_bar_keys.width = key_w;
         m_bar_keys.gameObject.SetActive( key_w > 0 );
-        m_label_max_combo.text = nCurrentMaxCombo.ToString("n0");
+        m_label_max_combo.text = fCurrentMaxCombo.ToString("n0");
         m_label_bonus_combo.text = (fCurrentScore - fCurrentRealScore).ToString("n0");
         m_label_high_score.text = fCurrentHighScore.ToString("n0");
         m_is_high_score = fCurrentScore > fCurrentHighScore;
@@ -72,15 +72,15 @@ public class CMUi4ResultRank : CMUi4ResultBase
     //----------------------------------------------------------------------
     public void HideResult()
     {
-        base.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 
 
     //----------------------------------------------------------------------
     private void StartScoreCount()
     {
-        this.m_QuestScoreRepeatTimer = new NcRepeatTimer();
-        this.m_QuestScoreRepeatTimer.SetRelTimer(0.6f, 0.01f, m_QuestScoreUpdateCount);
+        m_QuestScoreRepeatTimer = new NcRepeatTimer();
+        m_QuestScoreRepeatTimer.SetRelTimer(0.6f, 0.01f, m_QuestScoreUpdateCount);
     }
 
     //----------------------------------------------------------------------
@@ -121,21 +121,21 @@ public class CMUi4ResultRank : CMUi4ResultBase
 	{
 		base.Update();
 
-        if ((this.m_QuestScoreRepeatTimer != null) && this.m_QuestScoreRepeatTimer.IsEnable())
+        if ((m_QuestScoreRepeatTimer != null) && m_QuestScoreRepeatTimer.IsEnable())
         {
-            if (this.m_QuestScoreRepeatTimer.UpdateTimer())
+            if (m_QuestScoreRepeatTimer.UpdateTimer())
             {
-                m_label_score.text = ((this.m_nCurrentRankScore / this.m_QuestScoreUpdateCount) * this.m_QuestScoreRepeatTimer.GetCallCount()).ToString("n0");
+                m_label_score.text = ((m_nCurrentRankScore / m_QuestScoreUpdateCount) * m_QuestScoreRepeatTimer.GetCallCount()).ToString("n0");
                 if (CMApp.playerData.m_bOptionMusic)
                 {
-                    this.m_QuestCoinSound.Play();
+                    m_QuestCoinSound.Play();
                 }
-                if (this.m_nCurrentRankScore < 100)
+                if (m_nCurrentRankScore < 100)
                 {
-                    this.m_QuestScoreRepeatTimer.Pause();
+                    m_QuestScoreRepeatTimer.Pause();
                 }
             }
-            if (!this.m_QuestScoreRepeatTimer.IsEnable())
+            if (!m_QuestScoreRepeatTimer.IsEnable())
             {
                 ScoreCountEnd();
             }
@@ -172,9 +172,9 @@ public class CMUi4ResultRank : CMUi4ResultBase
     //スクリーンタップ処理(カウント中に強制終了する)
     public void OnClickScreen()
     {
-        if (this.m_QuestScoreRepeatTimer != null && this.m_QuestScoreRepeatTimer.IsEnable())
+        if (m_QuestScoreRepeatTimer != null && m_QuestScoreRepeatTimer.IsEnable())
         {
-            this.m_QuestScoreRepeatTimer.Pause();
+            m_QuestScoreRepeatTimer.Pause();
             ScoreCountEnd();
         }
     }

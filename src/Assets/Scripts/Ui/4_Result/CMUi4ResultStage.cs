@@ -67,7 +67,7 @@ public class CMUi4ResultStage : MonoBehaviour
 	
 	//----------------------------------------------------------------------
 	public void ShowResult( 
-		float fCurrentScore, float fCurrentCoin, float nCurrentKey, float nCurrentMaxCombo, 
+		float fCurrentScore, float fCurrentCoin, float fCurrentKey, float fCurrentMaxCombo, 
         CMMyDataStageNode stageMyInfo )
 	{
 		NcApplicationQuit.inst.SetEventMainCom(this);
@@ -88,9 +88,9 @@ public class CMUi4ResultStage : MonoBehaviour
 			m_LabelCoin.text = nCurrentCoin.ToString("n0");
 		}
 
-        m_StartProgressBar.value = nCurrentKey / 10f;
+        m_StartProgressBar.value = fCurrentKey / 10f;
 
-        m_LabelMaxCombo.text = nCurrentMaxCombo.ToString("n0");
+        m_LabelMaxCombo.text = fCurrentMaxCombo.ToString("n0");
 
         m_LabelHighScore.text = stageMyInfo.m_nTargetHighScore.ToString("n0");
 

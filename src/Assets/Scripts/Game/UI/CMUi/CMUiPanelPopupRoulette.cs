@@ -97,13 +97,13 @@ public class CMUiPanelPopupRoulette : CMUiPanelBehaviour
 			// fallback to generate random result
 			if (m_Result == ROULETTE_ITEM.NONE)
 			{
-				int tmp = Random.Range(0, 100);
+				int nRoll = Random.Range(0, 100);
 				int range = 0;
 				for (int i = 0; i < factor.Length; ++i)
 				{
 					range += factor[i];
 				
-					if (tmp < range)
+					if (nRoll < range)
 					{
 						m_Result = (ROULETTE_ITEM)i;
 						break;
