@@ -38,10 +38,10 @@ public class CMUiResultManager : MonoBehaviour
 		CancelInvoke();
 	}
 
-	public void ShowResultRank( float fCurrentScore, float fCurrentCoin, float nCurrentKey, float nCurrentMaxCombo, float fCurrentRealScore, float fCurrentHighScore)
+	public void ShowResultRank( float fCurrentScore, float fCurrentCoin, float fCurrentKey, float fCurrentMaxCombo, float fCurrentRealScore, float fCurrentHighScore)
 	{
 		InitPopup();
-		m_ResultRank.ShowResult( fCurrentScore, fCurrentCoin, nCurrentKey, nCurrentMaxCombo, fCurrentRealScore, fCurrentHighScore);
+		m_ResultRank.ShowResult( fCurrentScore, fCurrentCoin, fCurrentKey, fCurrentMaxCombo, fCurrentRealScore, fCurrentHighScore);
 		iTweenCs.moveFrom(gameObject , m_fResultAniTime, 0, new Vector3( 0, 800,0 ) , iTweenCs.EasingType.easeInOutBack);
 		iTweenCs.scaleTo(m_panel_game , m_fResultAniTime, 0, Vector3.one * 2, iTweenCs.EasingType.easeInOutBack);
 		
@@ -56,19 +56,19 @@ public class CMUiResultManager : MonoBehaviour
 		iTweenCs.moveFrom(gameObject, m_fResultAniTime, 0, new Vector3( 0, 800,0 ) , iTweenCs.EasingType.easeInOutBack);
 	}
 	
-	public void ShowResultStage(  float fCurrentScore, float fCurrentCoin, float nCurrentKey, float nCurrentMaxCombo, CMMyDataStageNode stageMyInfo)
+	public void ShowResultStage(  float fCurrentScore, float fCurrentCoin, float fCurrentKey, float fCurrentMaxCombo, CMMyDataStageNode stageMyInfo)
 	{
 		InitPopup();
 		
-		m_ResultStage.ShowResult( fCurrentScore, fCurrentCoin, nCurrentKey, nCurrentMaxCombo, stageMyInfo);
+		m_ResultStage.ShowResult( fCurrentScore, fCurrentCoin, fCurrentKey, fCurrentMaxCombo, stageMyInfo);
 		iTweenCs.moveFrom(gameObject, m_fResultAniTime, 0, new Vector3( 0, 800,0 ) , iTweenCs.EasingType.easeInOutBack);
 	}
 	
-	public void ShowResultMatch( float fCurrentScore, float fCurrentCoin, float nCurrentKey, float nCurrentMaxCombo )
+	public void ShowResultMatch( float fCurrentScore, float fCurrentCoin, float fCurrentKey, float fCurrentMaxCombo )
 	{
 		InitPopup();
 	
-		m_ResultMatch.ShowResult( fCurrentScore, fCurrentCoin, nCurrentKey, nCurrentMaxCombo);
+		m_ResultMatch.ShowResult( fCurrentScore, fCurrentCoin, fCurrentKey, fCurrentMaxCombo);
 		iTweenCs.moveFrom(gameObject, m_fResultAniTime, 0, new Vector3( 0, 800,0 ) , iTweenCs.EasingType.easeInOutBack);
 	}
 	
