@@ -5,7 +5,7 @@ using Xunit;
 
 namespace CMGame.Tests
 {
-	// the design data and the per-mode records of a run (issue 6)
+	// the design data and the per-mode records of a run
 	public class GameDataTests
 	{
 		public GameDataTests()

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace CMGame.Tests
 {
-	// the main scene: lobby, shops, wings, player slot, top bar, roulette, missions and the game start (issue 9)
+	// the main scene: lobby, shops, wings, player slot, top bar, roulette, missions and the game start
 	public class LobbyTests
 	{
 		public LobbyTests()

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace CMGame.Tests
 {
-	// the multiplayer match on the Photon stand-in: room roster, countdown, loading and ready, the game session, leaving and ranks (issue 11)
+	// the multiplayer match on the Photon stand-in: room roster, countdown, loading and ready, the game session, leaving and ranks
 	public class MatchTests
 	{
 		readonly string m_Room = "match-" + Guid.NewGuid().ToString("N");

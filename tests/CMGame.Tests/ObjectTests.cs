@@ -5,7 +5,7 @@ using Xunit;
 
 namespace CMGame.Tests
 {
-	// what moves in a run: player, monsters, items, blocks, pools and timers (issue 7)
+	// what moves in a run: player, monsters, items, blocks, pools and timers
 	public class ObjectTests
 	{
 		public ObjectTests()

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace CMGame.Tests
 {
-	// payments go to the device's billing, which answers unpaid unless the test answers paid (issue 12)
+	// payments go to the device's billing, which answers unpaid unless the test answers paid
 	public class PaymentTests
 	{
 		public PaymentTests()

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace CMGame.Tests
 {
-	// a run from CMGameMain to its end: stages, waves, speeds, the boss's time and the player's death (issue 8)
+	// a run from CMGameMain to its end: stages, waves, speeds, the boss's time and the player's death
 	public class RunTests
 	{
 		public RunTests()

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace CMGame.Tests
 {
-	// the game scene's screens: HUD, pause, results, loading, space, touch flying and revive (issue 10)
+	// the game scene's screens: HUD, pause, results, loading, space, touch flying and revive
 	public class ScreenTests
 	{
 		public ScreenTests()
@@ -32,7 +32,7 @@ namespace CMGame.Tests
 			GameScene.Playing(GAME_MODE.SINGLE_QUEST);
 			CMGameLevel.inst.AddPlayerScore(3, 3, null);
 			CMGameLevel.inst.AddPlayerCoin(1200, null);
-			GameHost.RunUntil(() => CMMapSystem.inst.GetLiveObjectList(OBJECT_TYPE.MAPOBJ_ITEM).OfType<CMMapItemMoneyObject>().Any());
+			GameHost.RunUntil(() => CMStageManager.inst.GetCurrentStageInfo().GetMapEventObjectRemainCount() == 0);
 			GameHost.Frames(1);
 
 			Assert.Equal("30", Ui.m_QuestScoreText.text);
