@@ -38,9 +38,15 @@ public class CMGameCombo
         return (float)m_nKillComboCount / (float)COMBOBAR_MAX_COUNT;
     }
    
+    // the level of a combo count: one more each COMBOBAR_KILLBYLEVEL, up to COMBOBAR_MAX_LEVEL
+    protected static int GetComboLevel(int nComboCount)
+    {
+        return Mathf.Min(COMBOBAR_MAX_LEVEL, (nComboCount / COMBOBAR_KILLBYLEVEL) + 1);
+    }
+
     public int GetKillComboLevel()
     {
-        return Mathf.Min(COMBOBAR_MAX_LEVEL, (m_nKillComboCount / COMBOBAR_KILLBYLEVEL) + 1);
+        return GetComboLevel(m_nKillComboCount);
     }
 
     public float AddKillComboCount(CMCharObject attackChar, CMCharObject killedChar)
@@ -91,7 +97,7 @@ public class CMGameCombo
         if (nComboCount < COMBOBAR_KILLBYLEVEL)
             return 1.0f;
 
-        return Mathf.Min(COMBOBAR_MAX_LEVEL, (nComboCount / COMBOBAR_KILLBYLEVEL) + 1);
+        return GetComboLevel(nComboCount);
 	}
 
     /////////////////////////
@@ -108,7 +114,7 @@ public class CMGameCombo
 
     public int GetPointComboLevel()
     {
-        return Mathf.Min(COMBOBAR_MAX_LEVEL, (m_nPointComboCount / COMBOBAR_KILLBYLEVEL) + 1);
+        return GetComboLevel(m_nPointComboCount);
     }
    
     public void AddPointComboCount()
@@ -127,7 +133,7 @@ public class CMGameCombo
 		if (nComboCount < COMBOBAR_KILLBYLEVEL)
 			return 1.0f;
 
-        return Mathf.Min(COMBOBAR_MAX_LEVEL, (nComboCount / COMBOBAR_KILLBYLEVEL) + 1);
+        return GetComboLevel(nComboCount);
     }
 
 

@@ -672,9 +672,9 @@ public class CMInputGesture : MonoBehaviour
 
 	public void SetPlayZoomRate(bool bCharZoom, float fZoomValue, bool bApplySmooth)
 	{
-		if (bCharZoom && CMMapSystem.inst.GetPlayerObject() != null)
+		CMCharObject controlChar = CMMapSystem.inst.GetPlayerObject();
+		if (bCharZoom && controlChar != null)
 		{
-			CMCharObject controlChar = CMMapSystem.inst.GetPlayerObject();
 			m_CameraLockAt.GetComponent<SmoothFollowSide>().SetTargetObj(
 				controlChar.gameObject, bApplySmooth);
 		}

@@ -631,7 +631,8 @@ public class CMInputManager : MonoBehaviour
         }
         else
         {
-            return CMMapSystem.inst.GetPlayerObject() ? CMMapSystem.inst.GetPlayerObject().transform.position : Vector3.zero;
+            CMCharSkyPlayerObject playerObj = CMMapSystem.inst.GetPlayerObject();
+            return playerObj ? playerObj.transform.position : Vector3.zero;
         }
 
         if (m_InputType == INPUT_TYPE.JOY_PAD)
